@@ -1,0 +1,11 @@
+using BlazorStrap.V5;
+using Microsoft.AspNetCore.Authorization;
+using ZenvotraApi.Shared.DropdownItem;
+
+namespace PolicyTrackerBlazor.Client.Pages.Pulse
+{
+    [Authorize(Roles = "Employee")]
+    public partial class SingleEmailPartial : SingleEmailViewOnlyPartialBase
+    {
+    }
+}
