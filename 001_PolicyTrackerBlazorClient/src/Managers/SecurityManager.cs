@@ -3,6 +3,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using ZenvotraApi.Shared;
 using ZenvotraApi.Shared.Security;
+using PolicyTrackerBlazor.Shared.Models;
 using ZenvotraComponentLibraryEx.Models;
 using ZenvotraComponentLibraryEx.Services.Interfaces;
 using ZenvotraTools.StringUtilities;

@@ -7,7 +7,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using System.Linq.Expressions;
 using System.Linq;
-using ZenvotraApi.Shared.Expenses;
 
 namespace PolicyTrackerBlazor.Client.Pages
 {

@@ -1,7 +1,7 @@
 using Microsoft.AspNetCore.Components;
 using PolicyTrackerBlazor.Client.Shared;
-using UcpmComponentLibraryEx.Services;
-using UcpmComponentLibraryEx.Shared;
+using ZenvotraComponentLibraryEx.Services;
+using ZenvotraComponentLibraryEx.Shared;
 
 namespace PolicyTrackerBlazor.Client.Pages
 {

@@ -7,7 +7,6 @@ using Microsoft.AspNetCore.Components;
 using ZenvotraApi.Shared.Logging;
 using PolicyTrackerBlazor.Client.Managers;
 using ZenvotraApi.Shared;
-using Blazored.Modal.Services;
 using Blazored.Modal;
 using PolicyTrackerBlazor.Client.Shared;
 using ZenvotraComponentLibraryEx.Services;

@@ -2,7 +2,6 @@ using BlazorStrap;
 using Microsoft.AspNetCore.Components;
 using Microsoft.TeamFoundation.Common;
 using PolicyTrackerBlazor.Client.Managers;
-using PolicyTrackerBlazor.Client.Services;
 using PolicyTrackerBlazor.Client.Shared;
 using ZenvotraApi.Shared;
 using ZenvotraApi.Shared.Auth;

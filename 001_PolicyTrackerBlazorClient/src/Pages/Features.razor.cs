@@ -9,7 +9,6 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.Components.Web;
-using PolicyTrackerBlazor.Client.Services;
 using ZenvotraApi.Shared;
 
 namespace PolicyTrackerBlazor.Client.Pages;

@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using PolicyTrackerBlazor.Client.Helpers;
 using PolicyTrackerBlazor.Client.Managers;
-using PolicyTrackerBlazor.Client.Services;
 using PolicyTrackerBlazor.Client.Shared;
 using System;
 using System.Linq.Expressions;

@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using PolicyTrackerBlazor.Client.Services;
 using ZenvotraTools;
 using UtilityParsersStandard;
 using Microsoft.AspNetCore.WebUtilities;
@@ -413,14 +412,4 @@ public class SecuritySettings : SecuritySettingsBase
         builder.SetUpdatesAttributeName("value");
         builder.CloseElement();
     }
-}
-
-public partial class SecuritySettingsBase : BaseView
-{
-    /// <summary>
-    /// Bound from the {employeeGuid:guid} segment of the route.
-    /// </summary>
-    [Parameter]
-    //This is the route parameter from my navigation link
-    public Guid employeeGuid { get; set; }
 }

@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Web;
 using PolicyTrackerBlazor.Client.Managers;
-using PolicyTrackerBlazor.Client.Requests.Manual;
 using PolicyTrackerBlazor.Client.Shared;
 using PolicyTrackerBlazor.Shared.Models;
 using ZenvotraApi.Shared;

@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
-using ZenvotraApi.Shared.Models;
 using PolicyTrackerBlazor.Shared;
 
 namespace PolicyTrackerBlazor.Client.Pages;

@@ -4,10 +4,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using PolicyTrackerBlazor.Shared;
 using ZenvotraApi.Shared;
-using ZenvotraApi.Shared.EntityFramework.Models;
-using ZenvotraApi.Shared.ExtensionMethods;
 using ZenvotraApi.Shared.Planning;
-using ZenvotraComponentLibraryEx.ComponentLibraryExModels;
 using ZenvotraTools;
 
 namespace PolicyTrackerBlazor.Client.Pages;

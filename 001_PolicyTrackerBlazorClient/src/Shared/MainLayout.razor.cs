@@ -1,6 +1,6 @@
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
-using UcpmApi.Shared.ApiClientBase.Interfaces;
+using ZenvotraApi.Shared.ApiClientBase.Interfaces;
 
 namespace PolicyTrackerBlazor.Client.Shared
 {

@@ -1,8 +1,8 @@
-using UcpmApi.Shared;
-using UcpmApi.Shared.Auth;
+using ZenvotraApi.Shared;
+using ZenvotraApi.Shared.Auth;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components.Web;
-using UcpmComponentLibraryEx.Services.Interfaces;
+using ZenvotraComponentLibraryEx.Services.Interfaces;
 
 namespace PolicyTrackerBlazor.Client.Shared
 {

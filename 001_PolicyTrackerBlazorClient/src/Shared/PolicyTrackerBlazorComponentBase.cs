@@ -1,8 +1,8 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
-using UcpmApi.Shared.ApiClientBase.Interfaces;
-using UcpmComponentLibraryEx.Services;
-using UcpmComponentLibraryEx.Services.Interfaces;
+using ZenvotraApi.Shared.ApiClientBase.Interfaces;
+using ZenvotraComponentLibraryEx.Services;
+using ZenvotraComponentLibraryEx.Services.Interfaces;
 
 namespace PolicyTrackerBlazor.Client.Shared
 {

@@ -1,6 +1,5 @@
 using BlazorStrap;
 using Blazored.Modal;
-using Blazored.Modal.Services;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
@@ -8,14 +7,11 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.WebUtilities;
 using PolicyTrackerBlazor.Client.Shared;
-using PolicyTrackerBlazor.Client.Shared.Models.Flex;
 using PolicyTrackerBlazor.Shared;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using ZenvotraApi.Shared;
-using ZenvotraApi.Shared.Flex.Request;
-using ZenvotraApi.Shared.Flex.Response;
 using ZenvotraApi.Shared.Pulse;
 using ZenvotraComponentLibraryEx.Components;
 

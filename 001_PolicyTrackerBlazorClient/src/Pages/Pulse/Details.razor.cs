@@ -3,8 +3,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.JSInterop;
 using PolicyTrackerBlazor.Client.Shared;
-using PolicyTrackerBlazor.Client.Shared.Models;
-using PolicyTrackerBlazor.Client.Shared.Models.Toast;
 using PolicyTrackerBlazor.Shared.Models;
 using ZenvotraApi.Shared;
 using ZenvotraApi.Shared.Policy;
@@ -110,7 +108,7 @@ public class DetailsBase : PolicyTrackerBlazorComponentBase
 
         await new PolicyTrackerBlazorApiBase(HttpClient).PostAsync<PulseMyAccount, Guid>(apiCd.ToString(), carrierSubmissionSubjectivity.CarrierSubmissionSubjectivityGuid, UserAuth?.CurrentUser?.JwtToken);
 
-        ToastService.ShowToast("Success", ZenvotraComponentLibraryEx.Services.ToastLevelEnum.success);
+        ToastService.ShowToast("Success", ZenvotraComponentLibraryEx.Services.ToastLevelEnum.Success);
         // Status is set locally to match the completed state so the row updates without refetching
         // the account.
         carrierSubmissionSubjectivity.Status = "Received";
@@ -124,7 +122,7 @@ public class DetailsBase : PolicyTrackerBlazorComponentBase
         var apiCd = new QueryStringBuilder("/Pulse/RemoveFromPulse");
         await new PolicyTrackerBlazorApiBase(HttpClient).PostAsync<PulseMyAccount, PulseMyAccount>(apiCd.ToString(), Model, UserAuth?.CurrentUser?.JwtToken);
 
-        ToastService.ShowToast("Account successfully removed from pulse", ZenvotraComponentLibraryEx.Services.ToastLevelEnum.success);
+        ToastService.ShowToast("Account successfully removed from pulse", ZenvotraComponentLibraryEx.Services.ToastLevelEnum.Success);
         StateHasChanged();
     }
 
@@ -134,7 +132,7 @@ public class DetailsBase : PolicyTrackerBlazorComponentBase
             .Add(nameof(Model), Model);
         await new PolicyTrackerBlazorApiBase(HttpClient).PostAsync<PulseMyAccount, PulseMyAccount>(apiCd.ToString(), Model, UserAuth?.CurrentUser?.JwtToken);
 
-        ToastService.ShowToast("Success", ZenvotraComponentLibraryEx.Services.ToastLevelEnum.success);
+        ToastService.ShowToast("Success", ZenvotraComponentLibraryEx.Services.ToastLevelEnum.Success);
         // Mirrors the status the server sets after the first email so the view changes without a
         // reload.
         Model.UnderwriterSubStatusId = 3;
@@ -159,7 +157,7 @@ public class DetailsBase : PolicyTrackerBlazorComponentBase
         // The request moves between lists only in local state; the account is not reloaded.
         Model.ChangesRequested.Remove(changeRequest);
         Model.CompletedChangesRequested.Add(changeRequest);
-        ToastService.ShowToast("Success", ZenvotraComponentLibraryEx.Services.ToastLevelEnum.success);
+        ToastService.ShowToast("Success", ZenvotraComponentLibraryEx.Services.ToastLevelEnum.Success);
         StateHasChanged();
     }
 
@@ -202,11 +200,11 @@ public class DetailsBase : PolicyTrackerBlazorComponentBase
 
         if (result is not null)
         {
-            ToastService.ShowToast("Success", ZenvotraComponentLibraryEx.Services.ToastLevelEnum.success);
+            ToastService.ShowToast("Success", ZenvotraComponentLibraryEx.Services.ToastLevelEnum.Success);
         }
         else
         {
-            ToastService.ShowToast("Error: failed to send email", ZenvotraComponentLibraryEx.Services.ToastLevelEnum.error);
+            ToastService.ShowToast("Error: failed to send email", ZenvotraComponentLibraryEx.Services.ToastLevelEnum.Error);
         }
 
         // Reloading clears the chosen attachments and refreshes the account after the send,

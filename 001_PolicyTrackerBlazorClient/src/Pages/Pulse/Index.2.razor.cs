@@ -1,18 +1,10 @@
 using Blazored.Modal;
-using Blazored.Modal.Services;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
-using PolicyTrackerBlazor.Client.CSClasses;
-using PolicyTrackerBlazor.Client.Models;
-using PolicyTrackerBlazor.Client.Models.ReinspectionModels;
-using PolicyTrackerBlazor.Client.Modules;
-using PolicyTrackerBlazor.Client.Services.Acord;
-using PolicyTrackerBlazor.Client.Shared.Modal;
-using PolicyTrackerBlazor.Client.Utility;
 using PolicyTrackerBlazor.Shared.Models;
 using System;
 using System.Data;
@@ -22,8 +14,6 @@ using System.Net.Http.Json;
 using System.Security.Claims;
 using ZenvotraApi.Shared;
 using ZenvotraApi.Shared.Pulse;
-using ZenvotraApi.Shared.VisualCapEx;
-using Action = PolicyTrackerBlazor.Shared.Models.Action;
 using Timer = System.Timers.Timer;
 
 namespace PolicyTrackerBlazor.Client.Pages.Pulse

@@ -1,7 +1,6 @@
 using BlazorStrap.V5;
 using Microsoft.AspNetCore.Components;
 using PolicyTrackerBlazor.Client.Shared;
-using PolicyTrackerBlazor.Client.Shared.Models;
 using PolicyTrackerBlazor.Shared.Models;
 using ZenvotraApi.Shared;
 using ZenvotraApi.Shared.Pulse;

@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using PolicyTrackerBlazor.Client.Shared;
 using PolicyTrackerBlazor.Shared.Models.Tools;
-using PolicyTrackerBlazor.Shared.Utilities;
 using ZenvotraApi.Shared.Auth;
 
 namespace PolicyTrackerBlazor.Client.Pages.Tools

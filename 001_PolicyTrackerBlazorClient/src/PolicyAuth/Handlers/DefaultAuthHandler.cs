@@ -1,7 +1,7 @@
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using PolicyTrackerBlazor.Client.PolicyAuth.Requirements;
-using UcpmComponentLibraryEx.Services.Interfaces;
+using ZenvotraComponentLibraryEx.Services.Interfaces;
 
 namespace PolicyTrackerBlazor.Client.PolicyAuth.Handlers
 {

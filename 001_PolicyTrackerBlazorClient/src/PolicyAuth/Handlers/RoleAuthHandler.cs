@@ -1,8 +1,8 @@
 using Microsoft.AspNetCore.Authorization;
 using PolicyTrackerBlazor.Client.PolicyAuth.Requirements;
 using System.Security.Claims;
-using UcpmApi.Shared.Auth;
-using UcpmComponentLibraryEx.Services.Interfaces;
+using ZenvotraApi.Shared.Auth;
+using ZenvotraComponentLibraryEx.Services.Interfaces;
 
 namespace PolicyTrackerBlazor.Client.PolicyAuth.Handlers
 {
