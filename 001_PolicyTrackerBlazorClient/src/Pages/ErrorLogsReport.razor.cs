@@ -120,11 +120,10 @@ namespace PolicyTrackerBlazor.Client.Pages
                 {
                     if (dataRequest.FilterColumnProperty != null && dataRequest.Filter != null)
                     {
-                        // The column filter value is not lowered, so only lowercase filter text
-                        // can match the lowered data; a single filter applies only to the column
-                        // it names.
-                        var filterData = ErrorLogsData.Where(q => (q.ErrorSource.ToLower().Contains(dataRequest.Filter) && "ErrorSource" == dataRequest.FilterColumn) || (q.TriggeredByUser.ToLower().Contains(dataRequest.Filter) && "TriggeredByUser" == dataRequest.FilterColumn)
-                        || (q.UrlOrFormName.ToLower().Contains(dataRequest.Filter) && "UrlOrFormName" == dataRequest.FilterColumn)).ToList();
+                        // Data and filter text are both lowered; a single filter applies only to
+                        // the column it names.
+                        var filterData = ErrorLogsData.Where(q => (q.ErrorSource.ToLower().Contains(dataRequest.Filter.ToLower()) && "ErrorSource" == dataRequest.FilterColumn) || (q.TriggeredByUser.ToLower().Contains(dataRequest.Filter.ToLower()) && "TriggeredByUser" == dataRequest.FilterColumn)
+                        || (q.UrlOrFormName.ToLower().Contains(dataRequest.Filter.ToLower()) && "UrlOrFormName" == dataRequest.FilterColumn)).ToList();
 
                         count = filterData.Count();
 

@@ -107,6 +107,7 @@ namespace PolicyTrackerBlazor.Client.Pages
                 {
                     // Otherwise, show the "Login Failed" error and tell them to try again
                     ValidationMessages.Add(() => LoginModel.Email, "Password/email pair not valid.");
+                    loading = false;
                 }
 
                 // Enable the validation messages to display
@@ -114,8 +115,7 @@ namespace PolicyTrackerBlazor.Client.Pages
             }
             catch (Exception e)
             {
-                // Loading is reset only on an exception; success navigates away, and a rejected
-                // pair leaves the flag set.
+                // Success navigates away; a rejected pair resets loading above.
                 error = e.Message;
                 loading = false;
                 StateHasChanged();

@@ -109,6 +109,8 @@ public class PlanningPoker:PlanningPokerBase
         builder.AddComponentParameter(54, "ToggleAnswerForm", new Func<Guid, Task>(ToggleAnswerForm));
         builder.AddComponentParameter(55, "HandleAddAnswer", new Func<Guid, Task>(HandleAddAnswer));
         builder.AddComponentParameter(56, "HandleAddQuestion", EventCallback.Factory.Create<BacklogQuestion>(this, HandleAddQuestion));
+        builder.AddComponentParameter(56, "NewAnswer", NewAnswer);
+        builder.AddComponentParameter(56, "CurrentQuestionGuid", CurrentQuestionGuid);
         builder.CloseComponent();
         builder.CloseElement();
 

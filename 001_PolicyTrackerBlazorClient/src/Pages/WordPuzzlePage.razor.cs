@@ -81,6 +81,9 @@ namespace PolicyTrackerBlazor.Client.Pages
 
             if (buttonName == "editWord")
             {
+                this.word = word;
+                this.WordNote = WordNote;
+                DateRan = WordPuzzlesForTheDay.First(w => w.WordPuzzleId == wordPuzzleId).DateRan;
                 wordPuzzle = new WordPuzzle
                 {
                     WordPuzzleId = wordPuzzleId,
