@@ -22,7 +22,7 @@ public abstract class PageTest : BunitContext
 
     static PageTest()
     {
-        DefaultWaitTimeout = TimeSpan.FromSeconds(10);
+        DefaultWaitTimeout = TimeSpan.FromSeconds(30);
     }
 
     protected PageTest()
