@@ -1,6 +1,8 @@
 using Bunit;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
 using PolicyTracker.Service;
 using ZenvotraComponentLibraryEx.Helpers;
 using ZenvotraComponentLibraryEx.Services.Interfaces;
@@ -28,6 +30,8 @@ public abstract class PageTest : BunitContext
     protected PageTest()
     {
         JSInterop.Mode = JSRuntimeMode.Loose;
+        // bunit's placeholder would keep AddAuthorizationCore (a TryAdd) from registering the real service.
+        Services.RemoveAll<IAuthorizationService>();
         PolicyTrackerBlazor.Client.Program.AddServices(Services, "http://localhost/");
         Services.AddScoped(_ => Server.CreateClient());
     }
