@@ -7,6 +7,9 @@ using PolicyTracker.Service;
 using ZenvotraComponentLibraryEx.Helpers;
 using ZenvotraComponentLibraryEx.Services.Interfaces;
 
+// Each test starts its own server in memory; run one at a time so that page timings stay steady.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace PolicyTracker.Tests;
 
 /// <summary>
