@@ -27,7 +27,7 @@ public class AuthTests : PageTest
         var navigation = Services.GetRequiredService<BunitNavigationManager>();
         var menu = Render<NavMenu>();
 
-        menu.FindAll("a.nav-link").Single(a => a.TextContent.Trim() == "Sign Out").Click();
+        await menu.ClickOn(() => menu.FindAll("a.nav-link").Single(a => a.TextContent.Trim() == "Sign Out"));
 
         menu.WaitForAssertion(() => Assert.Equal("http://localhost/login", navigation.Uri));
         Assert.Null(UserAuth.CurrentUser);

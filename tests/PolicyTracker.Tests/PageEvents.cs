@@ -22,4 +22,13 @@ public static class PageEvents
 
     public static Task InputOn<T>(this IRenderedComponent<T> page, string css, object value) where T : IComponent =>
         page.On(() => page.Find(css), e => e.InputAsync(value));
+
+    public static Task SubmitOn<T>(this IRenderedComponent<T> page, string css) where T : IComponent =>
+        page.On(() => page.Find(css), e => e.SubmitAsync());
+
+    public static Task ClickOn<T>(this IRenderedComponent<T> page, Func<IElement> find) where T : IComponent =>
+        page.On(find, e => e.ClickAsync(new MouseEventArgs()));
+
+    public static Task ChangeOn<T>(this IRenderedComponent<T> page, Func<IElement> find, object value) where T : IComponent =>
+        page.On(find, e => e.ChangeAsync(value));
 }

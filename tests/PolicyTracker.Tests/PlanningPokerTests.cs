@@ -25,18 +25,18 @@ public class PlanningPokerTests : PageTest
     public async Task Voting_again_replaces_the_one_estimate_with_the_new_card_and_comment()
     {
         var page = await OpenPoker();
-        Button(page, "3").Click();
-        page.Find("textarea").Change("Mostly markup");
-        Button(page, "Vote").Click();
+        await page.ClickOn(() => Button(page, "3"));
+        await page.ChangeOn("textarea", "Mostly markup");
+        await page.ClickOn(() => Button(page, "Vote"));
         page.WaitForAssertion(() => Assert.Contains(Store.Backlogs.Single(b => b.BacklogGuid == FirstItem).Estimates, e => e.EmployeeGuid == Employee));
 
         // Opened again, the page shows the stored vote; a second vote replaces it.
         page = Render<PlanningPoker>();
         page.WaitForAssertion(() => Assert.Equal("Mostly markup", page.Find("textarea").GetAttribute("value")));
         Assert.Contains("btn-primary", Button(page, "3").ClassName);
-        Button(page, "8").Click();
-        page.Find("textarea").Change("Tests take longer");
-        Button(page, "Vote").Click();
+        await page.ClickOn(() => Button(page, "8"));
+        await page.ChangeOn("textarea", "Tests take longer");
+        await page.ClickOn(() => Button(page, "Vote"));
 
         page.WaitForAssertion(() =>
         {
@@ -52,8 +52,8 @@ public class PlanningPokerTests : PageTest
     {
         var page = await OpenPoker();
 
-        page.Find("#questionText").Change("Which programs count?");
-        page.Find("#questionText").Closest("form")!.Submit();
+        await page.ChangeOn("#questionText", "Which programs count?");
+        await page.On(() => page.Find("#questionText").Closest("form")!, e => e.SubmitAsync());
 
         page.WaitForAssertion(() => Assert.Contains(Store.Backlogs.Single(b => b.BacklogGuid == FirstItem).Questions,
             q => q.QuestionText == "Which programs count?" && q.AskerEmployeeGuid == Employee));
@@ -65,9 +65,9 @@ public class PlanningPokerTests : PageTest
     {
         var page = await OpenPoker();
 
-        Button(page, "Add Answer").Click();
-        page.Find("#answerText").Change("Only for this browser.");
-        page.Find("#answerText").Closest("form")!.Submit();
+        await page.ClickOn(() => Button(page, "Add Answer"));
+        await page.ChangeOn("#answerText", "Only for this browser.");
+        await page.On(() => page.Find("#answerText").Closest("form")!, e => e.SubmitAsync());
 
         page.WaitForAssertion(() => Assert.Contains(
             Store.Backlogs.Single(b => b.BacklogGuid == FirstItem).Questions.Single(q => q.BacklogQuestionGuid == SeededQuestion).Answers,
@@ -80,11 +80,11 @@ public class PlanningPokerTests : PageTest
     {
         var page = await OpenPoker();
 
-        Button(page, "Next").Click();
+        await page.ClickOn(() => Button(page, "Next"));
         page.WaitForAssertion(() => Assert.Equal("Remember the last error-log date", page.Find("h3").TextContent));
         Assert.Contains("Store the date in local storage", page.Markup);
 
-        page.FindAll("ol a").Single(a => a.TextContent == "Export release notes as PDF").Click();
+        await page.ClickOn(() => page.FindAll("ol a").Single(a => a.TextContent == "Export release notes as PDF"));
         page.WaitForAssertion(() => Assert.Equal("Export release notes as PDF", page.Find("h3").TextContent));
     }
 

@@ -26,8 +26,8 @@ public class PokerAdminTests : PageTest
     {
         var page = await OpenAdmin();
 
-        Row(page, "backlog", "Dark mode").QuerySelector("input[type=checkbox]")!.Change(true);
-        page.Find("#backlog form").Submit();
+        await page.ChangeOn(() => Row(page, "backlog", "Dark mode").QuerySelector("input[type=checkbox]")!, true);
+        await page.SubmitOn("#backlog form");
 
         page.WaitForAssertion(() => Assert.Equal(Store.CurrentSprintGuid, Store.Backlogs.Single(b => b.Title == "Dark mode").SprintGuid));
         page.WaitForAssertion(() => Assert.Contains("Dark mode", page.Find("#pokered").TextContent));
@@ -42,12 +42,12 @@ public class PokerAdminTests : PageTest
 
         var poker = Render<PlanningPoker>();
         poker.WaitForAssertion(() => poker.Find("h3"));
-        poker.FindAll("button").First(b => b.TextContent == "8").Click();
-        poker.FindAll("button").First(b => b.TextContent == "Vote").Click();
+        await poker.ClickOn(() => poker.FindAll("button").First(b => b.TextContent == "8"));
+        await poker.ClickOn(() => poker.FindAll("button").First(b => b.TextContent == "Vote"));
         poker.WaitForAssertion(() => Assert.Equal(2, Store.Backlogs.Single(b => b.BacklogGuid == FirstItem).Estimates.Count));
 
         Assert.DoesNotContain("Avery Admin", page.Find("#card-1051").TextContent);
-        page.Find("#card-1051 a").Click();
+        await page.ClickOn("#card-1051 a");
 
         page.WaitForAssertion(() => Assert.Contains(page.FindAll("#card-1051 table tr"),
             r => r.TextContent.Contains("8") && r.TextContent.Contains("Avery Admin")));
@@ -57,10 +57,10 @@ public class PokerAdminTests : PageTest
     public async Task Submitting_an_adjusted_score_stores_it_and_archives_nothing()
     {
         var page = await OpenAdmin();
-        Row(page, "pokered", "Export release notes as PDF").QuerySelector("input[type=checkbox]")!.Change(true);
+        await page.ChangeOn(() => Row(page, "pokered", "Export release notes as PDF").QuerySelector("input[type=checkbox]")!, true);
 
-        page.Find("#card-1051 input[type=number]").Change("5");
-        page.Find("#card-1051 .input-group button").Click();
+        await page.ChangeOn("#card-1051 input[type=number]", "5");
+        await page.ClickOn("#card-1051 .input-group button");
 
         page.WaitForAssertion(() => Assert.Equal(5m, Store.Backlogs.Single(b => b.BacklogGuid == FirstItem).AdjustedScore));
         Assert.False(Archived("Export release notes as PDF"));
@@ -72,8 +72,8 @@ public class PokerAdminTests : PageTest
     {
         var page = await OpenAdmin();
 
-        Row(page, "pokered", "Export release notes as PDF").QuerySelector("input[type=checkbox]")!.Change(true);
-        page.Find("#pokered form").Submit();
+        await page.ChangeOn(() => Row(page, "pokered", "Export release notes as PDF").QuerySelector("input[type=checkbox]")!, true);
+        await page.SubmitOn("#pokered form");
 
         page.WaitForAssertion(() => Assert.True(Archived("Export release notes as PDF")));
         page.WaitForAssertion(() => Assert.Contains("Export release notes as PDF", page.Find("#archived").TextContent));

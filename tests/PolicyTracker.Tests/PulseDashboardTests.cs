@@ -35,14 +35,13 @@ public class PulseDashboardTests : PageTest
     public async Task Program_broker_and_search_filters_narrow_the_main_grid()
     {
         var page = await OpenDashboard();
-        var selects = page.FindAll("select");
 
-        selects[0].Change("Commercial Auto");
+        await page.ChangeOn(() => page.FindAll("select")[0], "Commercial Auto");
         Assert.Equal(new[] { "Quoted", "Awaiting Agent|0|0|1|0|0|0" }, Rows(page, 1));
 
-        page.FindAll("select")[0].Change("");
-        page.FindAll("select")[1].Change("Emery Employee");
-        page.Find("input[placeholder='Search insured name']").Input("cedar");
+        await page.ChangeOn(() => page.FindAll("select")[0], "");
+        await page.ChangeOn(() => page.FindAll("select")[1], "Emery Employee");
+        await page.InputOn("input[placeholder='Search insured name']", "cedar");
         Assert.Equal(new[] { "Renewal", "New|0|0|0|0|1|0" }, Rows(page, 1));
     }
 
@@ -51,8 +50,8 @@ public class PulseDashboardTests : PageTest
     {
         var page = await OpenDashboard();
 
-        var newRow = page.FindAll("table")[1].QuerySelectorAll("tbody tr").Single(r => r.Children[0].TextContent == "New");
-        newRow.QuerySelectorAll("a")[4].Click();
+        await page.ClickOn(() => page.FindAll("table")[1].QuerySelectorAll("tbody tr")
+            .Single(r => r.Children[0].TextContent == "New").QuerySelectorAll("a")[4]);
 
         page.WaitForAssertion(() => Assert.Equal("60 Days Account Details", page.Find(".modal.d-block .modal-title").TextContent));
         var link = page.Find(".modal.d-block tbody a");

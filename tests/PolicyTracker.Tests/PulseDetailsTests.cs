@@ -33,7 +33,7 @@ public class PulseDetailsTests : PageTest
     {
         var page = await OpenDetails(HarborBakery);
 
-        Clickable(page, "a", "Complete").Click();
+        await page.ClickOn(() => Clickable(page, "a", "Complete"));
 
         page.WaitForAssertion(() => Assert.Equal("Received", Account(HarborBakery).SubjectivityList.First().Status));
         page.WaitForAssertion(() => Assert.Equal("Signed application|Received|N/A", string.Join("|",
@@ -45,7 +45,7 @@ public class PulseDetailsTests : PageTest
     {
         var page = await OpenDetails(LakesideAuto);
 
-        Clickable(page, "a.link", "Complete").Click();
+        await page.ClickOn(() => Clickable(page, "a.link", "Complete"));
 
         page.WaitForAssertion(() => Assert.Contains(Account(LakesideAuto).CompletedChangesRequested,
             c => c.Request == "Add a tow truck to the schedule" && c.CompletedByEmployeeGuid == Admin));
@@ -60,7 +60,7 @@ public class PulseDetailsTests : PageTest
         var toasts = Render<Toast>();
         var page = await OpenDetails(HarborBakery);
 
-        Clickable(page, "a.btn-danger", "Remove from Pulse").Click();
+        await page.ClickOn(() => Clickable(page, "a.btn-danger", "Remove from Pulse"));
 
         page.WaitForAssertion(() => Assert.False(Account(HarborBakery).InPulse));
         toasts.WaitForAssertion(() => Assert.Contains("Account successfully removed from pulse", toasts.Markup));
@@ -71,10 +71,10 @@ public class PulseDetailsTests : PageTest
     {
         var page = await OpenDetails(HarborBakery);
 
-        Clickable(page, "a.link", "Edit").Click();
+        await page.ClickOn(() => Clickable(page, "a.link", "Edit"));
         page.WaitForAssertion(() => Assert.Equal("Renewal reminder: Harbor Bakery LLC", page.Find(".modal.d-block input").GetAttribute("value")));
-        page.Find(".modal.d-block input").Change("Renewal due: Harbor Bakery LLC");
-        Clickable(page, ".modal.d-block button", "Save").Click();
+        await page.ChangeOn(".modal.d-block input", "Renewal due: Harbor Bakery LLC");
+        await page.ClickOn(() => Clickable(page, ".modal.d-block button", "Save"));
 
         page.WaitForAssertion(() => Assert.Empty(page.FindAll(".modal.d-block")));
         Assert.Equal("Renewal due: Harbor Bakery LLC", Account(HarborBakery).PendingEmails.Single(m => m.PendingEmailGuid == Guid.Parse("e3a10000-0000-0000-0000-000000000001")).CustomizedSubject);
@@ -85,10 +85,10 @@ public class PulseDetailsTests : PageTest
     {
         var page = await OpenDetails(HarborBakery);
 
-        page.Find("form input.form-control").Change("Signed application");
-        page.Find("form textarea").Change("Please sign the attached form.");
+        await page.ChangeOn("form input.form-control", "Signed application");
+        await page.ChangeOn("form textarea", "Please sign the attached form.");
         page.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromText("Sign here.", "Application form.txt"));
-        Clickable(page, "form button", "Send").Click();
+        await page.ClickOn(() => Clickable(page, "form button", "Send"));
 
         page.WaitForAssertion(() => Assert.Contains("Signed application", page.Find("#docTable").TextContent));
         var log = Account(HarborBakery).Logs.Single(l => l.Subject == "Signed application");
@@ -104,7 +104,7 @@ public class PulseDetailsTests : PageTest
     {
         var page = await OpenDetails(HarborBakery);
 
-        Clickable(page, "#docTable a", "Renewal questionnaire").Click();
+        await page.ClickOn(() => Clickable(page, "#docTable a", "Renewal questionnaire"));
 
         page.WaitForAssertion(() => Assert.Equal("Renewal questionnaire", page.Find(".modal.d-block .modal-title").TextContent));
         Assert.Equal("Please fill in the attached questionnaire.", page.Find(".modal.d-block .modal-body").TextContent.Trim());
@@ -117,10 +117,10 @@ public class PulseDetailsTests : PageTest
         navigation.NavigateTo($"/Pulse/Details/{HarborBakery}");
         var page = await OpenDetails(HarborBakery);
 
-        Clickable(page, "button", "New Note").Click();
+        await page.ClickOn(() => Clickable(page, "button", "New Note"));
         page.WaitForAssertion(() => Assert.Equal("Add Note", page.Find(".modal.d-block .modal-title").TextContent));
-        page.Find(".modal.d-block textarea").Change("Agent confirmed the second location.");
-        Clickable(page, ".modal.d-block button", "Save").Click();
+        await page.ChangeOn(".modal.d-block textarea", "Agent confirmed the second location.");
+        await page.ClickOn(() => Clickable(page, ".modal.d-block button", "Save"));
 
         page.WaitForAssertion(() => Assert.Contains(Account(HarborBakery).Notes,
             n => n.Regarding == "Agent confirmed the second location." && n.ActionByGuid == Admin));
@@ -132,10 +132,10 @@ public class PulseDetailsTests : PageTest
     {
         var page = await OpenDetails(HarborBakery);
 
-        page.FindAll("li.list-group-item").First(li => li.TextContent.Contains("Called the agent")).Click();
+        await page.ClickOn(() => page.FindAll("li.list-group-item").First(li => li.TextContent.Contains("Called the agent")));
         page.WaitForAssertion(() => Assert.Equal("Edit Note", page.Find(".modal.d-block .modal-title").TextContent));
-        page.Find(".modal.d-block textarea").Change("Called the agent; application arrived.");
-        Clickable(page, ".modal.d-block button", "Save").Click();
+        await page.ChangeOn(".modal.d-block textarea", "Called the agent; application arrived.");
+        await page.ClickOn(() => Clickable(page, ".modal.d-block button", "Save"));
 
         page.WaitForAssertion(() => Assert.Equal("Called the agent; application arrived.",
             Account(HarborBakery).Notes.Single(n => n.ActivityHistoryGuid == Guid.Parse("a0700000-0000-0000-0000-000000000001")).Regarding));
@@ -146,9 +146,9 @@ public class PulseDetailsTests : PageTest
     {
         var page = await OpenDetails(HarborBakery);
 
-        page.FindAll("li.list-group-item").First(li => li.TextContent.Contains("Account added to Pulse.")).Click();
+        await page.ClickOn(() => page.FindAll("li.list-group-item").First(li => li.TextContent.Contains("Account added to Pulse.")));
         page.WaitForAssertion(() => Assert.Equal("Edit Note", page.Find(".modal.d-block .modal-title").TextContent));
-        Clickable(page, ".modal.d-block button", "Delete").Click();
+        await page.ClickOn(() => Clickable(page, ".modal.d-block button", "Delete"));
 
         page.WaitForAssertion(() => Assert.DoesNotContain(Account(HarborBakery).Notes, n => n.Regarding == "Account added to Pulse."));
         Assert.Single(Account(HarborBakery).Notes);
@@ -159,10 +159,10 @@ public class PulseDetailsTests : PageTest
     {
         var page = await OpenDetails(HarborBakery);
 
-        page.FindAll("li.list-group-item").First(li => li.TextContent.Contains("Renewal application.txt")).QuerySelector("button[title=Rename]")!.Click();
+        await page.ClickOn(() => page.FindAll("li.list-group-item").First(li => li.TextContent.Contains("Renewal application.txt")).QuerySelector("button[title=Rename]")!);
         page.WaitForAssertion(() => Assert.Equal("Renewal application.txt", page.Find(".modal.d-block input").GetAttribute("value")));
-        page.Find(".modal.d-block input").Change("Signed renewal application.txt");
-        Clickable(page, ".modal.d-block button", "Save").Click();
+        await page.ChangeOn(".modal.d-block input", "Signed renewal application.txt");
+        await page.ClickOn(() => Clickable(page, ".modal.d-block button", "Save"));
 
         page.WaitForAssertion(() => Assert.Equal("Signed renewal application.txt",
             Store.Docs.Single(d => d.DocGuid == Guid.Parse("d0c00000-0000-0000-0000-000000000001")).FileName));
@@ -174,7 +174,7 @@ public class PulseDetailsTests : PageTest
     {
         var page = await OpenDetails(HarborBakery);
 
-        page.FindAll("li.list-group-item").First(li => li.TextContent.Contains("Loss runs.txt")).QuerySelector("button[title=Delete]")!.Click();
+        await page.ClickOn(() => page.FindAll("li.list-group-item").First(li => li.TextContent.Contains("Loss runs.txt")).QuerySelector("button[title=Delete]")!);
 
         page.WaitForAssertion(() => Assert.True(Store.Docs.Single(d => d.FileName == "Loss runs.txt").Archived));
         page.WaitForAssertion(() => Assert.DoesNotContain("Loss runs.txt", page.Markup));

@@ -19,8 +19,8 @@ public class SecuritySettingsTests : PageTest
         return page;
     }
 
-    private static void Press(IRenderedComponent<SecuritySettings> page, string text) =>
-        page.FindAll("button").First(b => b.TextContent.Trim() == text).Click();
+    private static Task Press(IRenderedComponent<SecuritySettings> page, string text) =>
+        page.ClickOn(() => page.FindAll("button").First(b => b.TextContent.Trim() == text));
 
     private AccountRec Account(Guid guid) => Store.Read(() => Store.Acct(guid));
 
@@ -29,9 +29,9 @@ public class SecuritySettingsTests : PageTest
     {
         var page = await Open(Emery);
 
-        Press(page, "Set Password");
-        page.Find("#newSetPassword").Change("Fresh#2026");
-        Press(page, "Save");
+        await Press(page, "Set Password");
+        await page.ChangeOn("#newSetPassword", "Fresh#2026");
+        await Press(page, "Save");
 
         page.WaitForAssertion(() => Assert.Contains("display: block", page.Find(".modal-body span").Closest(".modal").GetAttribute("style")));
         await SignIn(EmployeeEmail, EmployeePassword);
@@ -47,9 +47,9 @@ public class SecuritySettingsTests : PageTest
     {
         var page = await Open(Emery);
 
-        Press(page, open);
-        page.Find(field).Change("Debug#Demo1");
-        Press(page, save);
+        await Press(page, open);
+        await page.ChangeOn(() => page.Find(field), "Debug#Demo1");
+        await Press(page, save);
 
         page.WaitForAssertion(() => Assert.Equal("Debug#Demo1", Account(Emery).AdminPassword));
         Assert.Equal(EmployeePassword, Account(Emery).Password);
@@ -64,9 +64,9 @@ public class SecuritySettingsTests : PageTest
         var toasts = Render<Toast>();
         var page = await Open(account);
 
-        Press(page, "Enable/Disable Two Factor Authentication");
+        await Press(page, "Enable/Disable Two Factor Authentication");
         Assert.Contains(question, page.Markup);
-        Press(page, "Yes");
+        await Press(page, "Yes");
 
         toasts.WaitForAssertion(() => Assert.Contains(toast, toasts.Markup));
         Assert.Equal(nowOn, Account(account).UseTwoFactorAuthentication);

@@ -12,7 +12,7 @@ public class SettingsTests : PageTest
         var page = Render<Settings>();
 
         await page.InvokeAsync(() => page.Instance.UpdateSubscriptionModel("https://push.example/e1", "key-p256dh", "secret-auth"));
-        page.Find("form").Submit();
+        await page.SubmitOn("form");
 
         page.WaitForAssertion(() =>
         {
