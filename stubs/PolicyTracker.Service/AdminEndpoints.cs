@@ -58,13 +58,8 @@ public static class AdminEndpoints
             SetPassword(s, body.AccountGuid, body.NewPassword, (a, p) => a.Password = p, "Password changed."));
         app.MapPut("/api/Security/SaveAdminPassword", (Store s, AdminPasswordUpdate body) =>
             SetPassword(s, body.AccountGuid, body.NewPassword, (a, p) => a.AdminPassword = p, "Admin password saved."));
-        app.MapPut("/api/Security/UpdateTwoFactorAuthentication", (Store s, Account body) => s.Do(() =>
-        {
-            var a = s.Acct(body.AccountGuid);
-            if (a is null) return false;
-            a.UseTwoFactorAuthentication = !a.UseTwoFactorAuthentication;
-            return true;
-        }));
+        app.MapPut("/api/Security/UpdateTwoFactorAuthentication", (Store s, Account body) =>
+            EditAccount(s, body.AccountGuid, a => a.UseTwoFactorAuthentication = !a.UseTwoFactorAuthentication));
 
         // ---- employees and their lookups (#1-#6, #17, #23, #28, #48) ----
         app.MapGet("/api/AccountType/GetAccountTypes", (Store s) => s.Read(() => s.AccountTypes));
@@ -91,28 +86,16 @@ public static class AdminEndpoints
         // ---- queues, power reports, roles per account (#24-#27, #29, #31) ----
         app.MapGet("/api/Queue/GetAllSharedQueues", (Store s, Guid employeeGuid) => s.Read(() =>
             s.Queues.Select(q => new Queue { QueueGuid = q.QueueGuid, QueueName = q.QueueName, isChecked = s.Acct(employeeGuid)?.QueueGuids.Contains(q.QueueGuid) == true })));
-        app.MapPost("/api/Queue/UpdateSelectedQueues", (Store s, Guid accountGuid, List<Queue> body) => s.Do(() =>
-        {
-            if (s.Acct(accountGuid) is not { } a) return false;
-            a.QueueGuids = body.Where(q => q.isChecked).Select(q => q.QueueGuid).Distinct().ToList();
-            return true;
-        }));
+        app.MapPost("/api/Queue/UpdateSelectedQueues", (Store s, Guid accountGuid, List<Queue> body) =>
+            EditAccount(s, accountGuid, a => a.QueueGuids = body.Where(q => q.isChecked).Select(q => q.QueueGuid).Distinct().ToList()));
         app.MapGet("/api/PowerReport/GetAllPowerReports", (Store s, Guid employeeGuid) => s.Read(() =>
             s.PowerReports.Select(r => new PowerReport { PowerReportGuid = r.PowerReportGuid, PowerReportName = r.PowerReportName, IsChecked = s.Acct(employeeGuid)?.PowerReportGuids.Contains(r.PowerReportGuid) == true })));
-        app.MapPost("/api/PowerReport/UpdateSelectedPowerReports", (Store s, Guid accountGuid, List<PowerReport> body) => s.Do(() =>
-        {
-            if (s.Acct(accountGuid) is not { } a) return false;
-            a.PowerReportGuids = body.Where(r => r.IsChecked).Select(r => r.PowerReportGuid).Distinct().ToList();
-            return true;
-        }));
+        app.MapPost("/api/PowerReport/UpdateSelectedPowerReports", (Store s, Guid accountGuid, List<PowerReport> body) =>
+            EditAccount(s, accountGuid, a => a.PowerReportGuids = body.Where(r => r.IsChecked).Select(r => r.PowerReportGuid).Distinct().ToList()));
         app.MapGet("/api/Role/GetAllRoles", (Store s, Guid employeeGuid) => s.Read(() =>
             s.Roles.Select(r => ToRole(s, r, s.Acct(employeeGuid)?.RoleIds.Contains(r.RoleId) == true))));
-        app.MapPost("/api/Role/UpdateSelectedRoles", (Store s, Guid accountGuid, List<Role> body) => s.Do(() =>
-        {
-            if (s.Acct(accountGuid) is not { } a) return false;
-            a.RoleIds = body.Where(r => r.IsChecked).Select(r => r.RoleId).Distinct().ToList();
-            return true;
-        }));
+        app.MapPost("/api/Role/UpdateSelectedRoles", (Store s, Guid accountGuid, List<Role> body) =>
+            EditAccount(s, accountGuid, a => a.RoleIds = body.Where(r => r.IsChecked).Select(r => r.RoleId).Distinct().ToList()));
 
         // ---- roles and permissions (#18-#22, #30, #32, #33) ----
         app.MapGet("/api/Role/GetAllRolesAndPermissions", (Store s) => s.Read(() => s.Roles.Select(r => ToRole(s, r, false))));
@@ -291,6 +274,13 @@ public static class AdminEndpoints
         if (string.IsNullOrWhiteSpace(password)) return new ResultModel(false, "The password can't be blank.");
         set(a, password);
         return new ResultModel(true, done);
+    });
+
+    private static bool EditAccount(Store s, Guid accountGuid, Action<AccountRec> edit) => s.Do(() =>
+    {
+        if (s.Acct(accountGuid) is not { } a) return false;
+        edit(a);
+        return true;
     });
 
     private static Role ToRole(Store s, RoleRec r, bool isChecked) => new()
