@@ -490,11 +490,16 @@ namespace ZenvotraApi.Shared.Security
 
 namespace ZenvotraApi.Shared.Shared
 {
+    using System.ComponentModel.DataAnnotations;
+
     public class AccountPushSubscription
     {
         public Guid AccountGuid { get; set; }
+        [Required]
         public string Endpoint { get; set; }
+        [Required]
         public string P256dh { get; set; }
+        [Required]
         public string Auth { get; set; }
     }
 }

@@ -89,7 +89,21 @@ public class PlanningPokerTests : PageTest
     }
 
     [Fact]
-    public async Task A_question_link_opens_that_question()
+    public async Task A_draft_pick_and_comment_do_not_follow_to_the_next_item()
+    {
+        var page = await OpenPoker();
+        await page.ClickOn(() => Button(page, "3"));
+        await page.ChangeOn("textarea", "Draft only");
+
+        await page.ClickOn(() => Button(page, "Next"));
+        page.WaitForAssertion(() => Assert.Equal("Remember the last error-log date", page.Find("h3").TextContent));
+        Assert.DoesNotContain("btn-primary", Button(page, "3").ClassList);
+        Assert.Equal("", page.Find("textarea").GetAttribute("value"));
+        Assert.True(Button(page, "Vote").HasAttribute("disabled"));
+    }
+
+    [Fact]
+    public async Task A_question_link_opens_that_question_and_its_answer_form()
     {
         await SignIn(EmployeeEmail, EmployeePassword);
         var page = Render<PlanningPoker>(p => p
@@ -98,5 +112,9 @@ public class PlanningPokerTests : PageTest
 
         page.WaitForAssertion(() => Assert.DoesNotContain("collapse", page.Find($"#collapse{SeededQuestion}").ClassList));
         Assert.Contains("Yes, per user.", page.Find($"#collapse{SeededQuestion}").TextContent);
+        Assert.NotNull(page.Find("#answerText"));
+
+        await page.ClickOn(() => Button(page, "Add Answer"));
+        Assert.Empty(page.FindAll("#answerText"));
     }
 }

@@ -46,6 +46,17 @@ public class PulseDashboardTests : PageTest
     }
 
     [Fact]
+    public async Task Going_back_to_no_program_keeps_needs_review_accounts_out_of_the_main_grid()
+    {
+        var page = await OpenDashboard();
+        var mainGrid = Rows(page, 1);
+
+        await page.ChangeOn(() => page.FindAll("select")[0], "Commercial Auto");
+        await page.ChangeOn(() => page.FindAll("select")[0], "");
+        Assert.Equal(mainGrid, Rows(page, 1));
+    }
+
+    [Fact]
     public async Task A_count_opens_the_band_details_with_links_to_the_accounts()
     {
         var page = await OpenDashboard();

@@ -21,4 +21,15 @@ public class SettingsTests : PageTest
             Assert.Equal(("https://push.example/e1", "key-p256dh", "secret-auth"), (saved.Endpoint, saved.P256dh, saved.Auth));
         });
     }
+
+    [Fact]
+    public async Task Subscribe_with_no_browser_subscription_posts_nothing()
+    {
+        await SignIn(EmployeeEmail, EmployeePassword);
+        var page = Render<Settings>();
+
+        await page.SubmitOn("form");
+
+        Assert.Empty(Store.Read(() => Store.Subscriptions));
+    }
 }

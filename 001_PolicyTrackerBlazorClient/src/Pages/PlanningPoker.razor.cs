@@ -111,6 +111,7 @@ public class PlanningPoker:PlanningPokerBase
         builder.AddComponentParameter(56, "HandleAddQuestion", EventCallback.Factory.Create<BacklogQuestion>(this, HandleAddQuestion));
         builder.AddComponentParameter(56, "NewAnswer", NewAnswer);
         builder.AddComponentParameter(56, "CurrentQuestionGuid", CurrentQuestionGuid);
+        builder.AddComponentParameter(56, "ShowAnswerForm", ShowAnswerForm);
         builder.CloseComponent();
         builder.CloseElement();
 

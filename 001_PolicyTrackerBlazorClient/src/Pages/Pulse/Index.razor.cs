@@ -97,9 +97,8 @@ public class IndexBase : PolicyTrackerBlazorComponentBase
     }
 
     /// <summary>
-    /// Filters always start from the full Dashboard, so the broker, program and text filters
-    /// combine and each change recomputes from scratch. This result includes sub-status 6 accounts,
-    /// unlike the first load.
+    /// Filters always start from the Dashboard without sub-status 6 accounts, as the first load does,
+    /// so the broker, program and text filters combine and each change recomputes from scratch.
     /// </summary>
     private void FilterList()
     {
@@ -107,7 +106,7 @@ public class IndexBase : PolicyTrackerBlazorComponentBase
         var isBrokerSearch = !string.IsNullOrEmpty(SelectedBroker);
         var isTextSearch = !string.IsNullOrEmpty(SearchText);
 
-        var result = Dashboard;
+        var result = Dashboard.Where(d => d.UnderwriterSubStatusId != 6);
         if (isBrokerSearch)
         {
             result = result.Where(x => x.PrimaryRep == SelectedBroker);

@@ -26,8 +26,11 @@ window.main = function () {
             document.getElementById('NoSupport').style.display = 'block';
             return;
         }
-        var registration = await navigator.serviceWorker.register('service-worker.js');
-        var subscription = await registration.pushManager.subscribe({ userVisibleOnly: true });
+        await navigator.serviceWorker.register('service-worker.js');
+        var registration = await navigator.serviceWorker.ready;
+        // The sender's (the web API's) public key, from the client's appsettings.json.
+        var settings = await (await fetch('appsettings.json')).json();
+        var subscription = await registration.pushManager.subscribe({ userVisibleOnly: true, applicationServerKey: settings.PushPublicKey });
         var json = subscription.toJSON();
         await window.pushSettingsRef.invokeMethodAsync('UpdateSubscriptionModel', json.endpoint, json.keys.p256dh, json.keys.auth);
     };
