@@ -30,6 +30,19 @@ public class ErrorLogTests : PageTest
     }
 
     [Fact]
+    public async Task Searching_with_a_cleared_date_asks_for_a_date_and_leaves_the_button_usable()
+    {
+        var page = Open();
+
+        await page.ChangeOn("#dateSearched", "");
+        await page.ClickOn("#searchDate");
+
+        page.WaitForAssertion(() => Assert.Equal("Please enter a valid date!", page.Find("#validationMsg").TextContent));
+        Assert.False(page.Find("#searchDate").HasAttribute("disabled"));
+        Assert.Equal(["5", "4", "3", "2", "1"], Ids(page));
+    }
+
+    [Fact]
     public async Task The_free_text_filter_matches_any_column()
     {
         var page = Open();

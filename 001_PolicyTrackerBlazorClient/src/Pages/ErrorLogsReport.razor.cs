@@ -49,12 +49,12 @@ namespace PolicyTrackerBlazor.Client.Pages
 
         public async Task OnClickHandler(Microsoft.AspNetCore.Components.Web.MouseEventArgs args)
         {
-            if (dateSearched != null)
+            if (!string.IsNullOrEmpty(dateSearched))
             {
                 ValidationMsg = null;
                 Loading = true;
-                // DateTimeOffset.Parse throws on text it cannot read, so only a null entry is
-                // caught by the validation message above.
+                // A missing or empty entry (a cleared date box) is caught by the validation message
+                // above; DateTimeOffset.Parse still throws on text it cannot read.
                 var newDate = DateTimeOffset.Parse(dateSearched);
                 ErrorLogsData = await ErrorLogManager.GetErrorLogs(newDate);
                 // Clearing the entry means a second click without a new date shows the validation
