@@ -32,7 +32,7 @@ public class IndexBase : PolicyTrackerBlazorComponentBase
     {
         DataIsLoading = true;
         Dashboard = await GetDashboard();
-        FilteredDashboard = Dashboard.Where(d => d.UnderwriterSubStatusId != 6).ToList();
+        FilterList();
         RequireReviewList = Dashboard.Where(d => d.UnderwriterSubStatusId == 6).ToList();
 
         DateBands = LoadBands();
@@ -97,8 +97,8 @@ public class IndexBase : PolicyTrackerBlazorComponentBase
     }
 
     /// <summary>
-    /// Filters always start from the Dashboard without sub-status 6 accounts, as the first load does,
-    /// so the broker, program and text filters combine and each change recomputes from scratch.
+    /// Filters always start from the Dashboard without sub-status 6 accounts, so the broker, program
+    /// and text filters combine and each change recomputes from scratch; the first load runs it too.
     /// </summary>
     private void FilterList()
     {
