@@ -37,6 +37,18 @@ public class ApiBaseTests
         Assert.Equal(errorSet, api.Error != null);
     }
 
+    [Theory]
+    [InlineData(HttpStatusCode.NotFound)]
+    [InlineData(HttpStatusCode.InternalServerError)]
+    public async Task A_failure_status_throws_even_when_its_error_body_parses(HttpStatusCode status)
+    {
+        var api = Api(status, "{\"title\":\"Server error\",\"status\":500}");
+
+        var error = await Assert.ThrowsAsync<HttpRequestException>(() => api.GetAsync<Account>("/Security/GetAccountAsync"));
+
+        Assert.Equal(status, error.StatusCode);
+    }
+
     [Fact]
     public async Task A_body_that_does_not_parse_throws_with_the_body_as_message()
     {

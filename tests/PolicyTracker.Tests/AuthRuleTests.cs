@@ -5,6 +5,8 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
+using PolicyTrackerBlazor.Shared.Models;
+using PolicyTrackerBlazor.Shared.Services.Interfaces;
 using ZenvotraApi.Shared.Auth;
 
 namespace PolicyTracker.Tests;
@@ -90,5 +92,17 @@ public class AuthRuleTests : PageTest
         Assert.True(state.User.Identity.IsAuthenticated);
         Assert.True(state.User.IsInRole("Employee"));
         Assert.Equal(new AuthenticationHeaderValue("bearer", "token-1"), Services.GetRequiredService<HttpClient>().DefaultRequestHeaders.Authorization);
+    }
+
+    [Fact]
+    public async Task An_object_kept_with_SetJsonItem_reads_back_with_GetJsonItem()
+    {
+        var storage = Services.GetRequiredService<ILocalStorageService>();
+
+        await storage.SetJsonItem("evaluator", new EvaluatorState { EvaluatorGuid = Account, EvaluatorTypeId = 3 });
+        JSInterop.Setup<string>("localStorage.getItem", "evaluator").SetResult((string)JSInterop.VerifyInvoke("localStorage.setItem").Arguments[1]);
+        var read = await storage.GetJsonItem<EvaluatorState>("evaluator");
+
+        Assert.Equal((Account, 3), (read.EvaluatorGuid, read.EvaluatorTypeId));
     }
 }

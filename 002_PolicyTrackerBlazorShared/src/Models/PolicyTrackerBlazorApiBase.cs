@@ -90,12 +90,20 @@ public class PolicyTrackerBlazorApiBase
                 throw new TimeoutException(errorMessage);
             }
 
-            (T result, string resultString) = DeserializeJsonFromStream<T>(await response.Content.ReadAsStreamAsync());
+            (T result, string resultString, bool parsed) = DeserializeJsonFromStream<T>(await response.Content.ReadAsStreamAsync());
 
             // A 401 body may not match T, so a null result is returned instead of thrown.
             if (StatusCode != HttpStatusCode.Unauthorized)
             {
-                if (result == null)
+                // Any other failure status is an error whatever its body holds, so an error body
+                // is never handed back as a T.
+                if (!response.IsSuccessStatusCode)
+                {
+                    throw new HttpRequestException(resultString, null, StatusCode);
+                }
+
+                // A value type has no null, so a body that did not parse is told by the flag.
+                if (result == null || !parsed)
                 {
                     // The raw body goes in the exception message, so callers can see what the
                     // server sent.
@@ -116,13 +124,14 @@ public class PolicyTrackerBlazorApiBase
     }
 
     /// <summary>
-    /// Returns the raw text together with the result so callers can report bodies that did not
-    /// parse.
+    /// Returns the raw text and whether it parsed together with the result, so callers can report
+    /// bodies that did not parse.
     /// </summary>
-    private static (T?, string) DeserializeJsonFromStream<T>(Stream stream)
+    private static (T?, string, bool) DeserializeJsonFromStream<T>(Stream stream)
     {
         string strResult;
         T? result = default(T);
+        bool parsed = true;
 
         using (StreamReader sr = new StreamReader(stream))
             strResult = sr.ReadToEnd();
@@ -142,9 +151,10 @@ public class PolicyTrackerBlazorApiBase
             // Bad JSON becomes default(T) rather than an exception; the caller decides whether
             // that is an error.
             result = default;
+            parsed = false;
         }
 
-        return (result, strResult);
+        return (result, strResult, parsed);
     }
 
     private static void AddAuthBearerTokenIfPresent(HttpRequestMessage request, string? authBearerToken)

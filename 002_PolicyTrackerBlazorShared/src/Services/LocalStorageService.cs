@@ -20,8 +20,8 @@ public class LocalStorageService : ILocalStorageService
         {
             PropertyNamingPolicy = JsonNamingPolicy.CamelCase,
         };
-        // The Claim converter only takes part in reads through GetJsonItem; SetJsonItem serializes
-        // with default options.
+        // SetJsonItem writes and GetJsonItem reads with these same options, so names and Claims
+        // round-trip.
         _jsonSerializerOptions.Converters.Add(new ClaimJsonConverter());
     }
 
@@ -71,10 +71,9 @@ public class LocalStorageService : ILocalStorageService
     #region Task SetJsonItem<T>(string key, T value)
     public async Task SetJsonItem<T>(string key, T value)
     {
-        // Written without the camelCase options, so property names keep their C# casing; reads
-        // still work only if names match.
+        // Written with the camelCase options that GetJsonItem reads with, so the names match.
         await _jsRuntime.InvokeVoidAsync(
-                               "localStorage.setItem", key, JsonSerializer.Serialize(value));
+                               "localStorage.setItem", key, JsonSerializer.Serialize(value, _jsonSerializerOptions));
     }
     #endregion
     #region Task ClearLastGame(List<string> keys)
