@@ -46,6 +46,7 @@ namespace ZenvotraApi.Shared
         public int? PreferredTimeZoneId { get; set; }
         public Guid? OfficeGuid { get; set; }
         public Guid? TrainingManagerGuid { get; set; }
+        public int? DcatReviewGroupId { get; set; }
         public int? MaxSubmissionsAsApprentice { get; set; }
         public int? MaxRenewalsAsApprentice { get; set; }
         public int? MaxRenewalsAssigned { get; set; }

@@ -16,7 +16,7 @@ public class AuthTests : PageTest
 
         var app = Render<App>();
 
-        app.WaitForAssertion(() => Assert.Equal("http://localhost/login?returnUrl=%2Fsettings", navigation.Uri));
+        app.WaitForAssertion(() => Assert.Equal("http://localhost/login?returnUrl=%2FSettings", navigation.Uri));
         app.WaitForAssertion(() => Assert.NotNull(app.Find("#email")));
     }
 

@@ -29,7 +29,10 @@ public class EmployeeTests : PageTest
         var page = Render<EmployeeOptions>(p => p.Add(x => x.employeeGuid, Jordan));
         page.WaitForAssertion(() => Assert.Equal("555-0103", page.FindAll("#employeesTable input[type=text]")[3].GetAttribute("value")));
 
+        Assert.Equal("3", page.Find("#employeeDcatGroup").GetAttribute("value"));
+
         await page.On(() => page.FindAll("#employeesTable input[type=text]")[3], e => e.ChangeAsync("555-0199"));
+        await page.ChangeOn("#employeeDcatGroup", "2");
         await page.On(() => page.FindAll("button").First(b => b.TextContent == "Save Changes"), e => e.ClickAsync(new()));
 
         page.WaitForAssertion(() => Assert.Contains("display: block", page.Find(".modal").GetAttribute("style")));
@@ -37,6 +40,7 @@ public class EmployeeTests : PageTest
         var saved = Store.Read(() => Store.Employees.Single(e => e.EmployeeGuid == Jordan));
         Assert.Equal("555-0199", saved.Phone);
         Assert.Equal("Lee", saved.LastName);
+        Assert.Equal(2, saved.DcatReviewGroupId);
     }
 
     [Fact]

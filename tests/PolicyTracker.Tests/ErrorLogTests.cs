@@ -29,12 +29,14 @@ public class ErrorLogTests : PageTest
         Assert.Contains("DocController.UploadDoc", page.Find("tbody").TextContent);
     }
 
-    [Fact]
-    public async Task Searching_with_a_cleared_date_asks_for_a_date_and_leaves_the_button_usable()
+    [Theory]
+    [InlineData("")]
+    [InlineData("12/45/2026")]
+    public async Task Searching_with_a_cleared_or_mistyped_date_asks_for_a_date_and_leaves_the_button_usable(string date)
     {
         var page = Open();
 
-        await page.ChangeOn("#dateSearched", "");
+        await page.ChangeOn("#dateSearched", date);
         await page.ClickOn("#searchDate");
 
         page.WaitForAssertion(() => Assert.Equal("Please enter a valid date!", page.Find("#validationMsg").TextContent));

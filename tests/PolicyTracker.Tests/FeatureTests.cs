@@ -1,5 +1,6 @@
 using AngleSharp.Dom;
 using Bunit;
+using Microsoft.Extensions.DependencyInjection;
 using PolicyTrackerBlazor.Client.Pages;
 
 namespace PolicyTracker.Tests;
@@ -41,9 +42,28 @@ public class FeatureTests : PageTest
     }
 
     [Fact]
+    public async Task A_new_feature_without_a_group_is_refused_with_a_message()
+    {
+        var page = await Open();
+
+        await page.On(() => page.FindAll("button").First(b => b.TextContent == "Add New Feature"), e => e.ClickAsync(new()));
+        await page.ChangeOn("#featureName", "Claims Inbox");
+        await page.On(() => page.FindAll(".modal-footer .btn-primary")[0], e => e.ClickAsync(new()));
+
+        Assert.Contains(Services.GetRequiredService<BlazorStrap.IBlazorStrap>().Toaster.Toasts, t => t.Content == "Feature Group is Required");
+        Assert.Equal(3, page.FindAll("tbody tr").Count);
+        Assert.DoesNotContain(Store.Read(() => Store.Features), f => f.FeatureName == "Claims Inbox");
+    }
+
+    [Fact]
     public async Task Live_and_sunset_dates_are_changed_in_the_row()
     {
         var page = await Open();
+        var liveDate = Saved(Store, 3).FeatureLiveDateZoned;
+
+        await page.On(() => Row(page, "Planning Poker").QuerySelectorAll("input")[0], e => e.ChangeAsync("13-45-2024"));
+        Assert.Contains(Services.GetRequiredService<BlazorStrap.IBlazorStrap>().Toaster.Toasts, t => t.Content == "Live Date Update Failed");
+        Assert.Equal(liveDate, Saved(Store, 3).FeatureLiveDateZoned);
 
         await page.On(() => Row(page, "Planning Poker").QuerySelectorAll("input")[0], e => e.ChangeAsync("11-15-2024"));
         page.WaitForAssertion(() => Assert.Equal(new DateTime(2024, 11, 15), Saved(Store, 3).FeatureLiveDateZoned.Date));

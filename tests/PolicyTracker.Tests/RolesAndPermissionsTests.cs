@@ -90,6 +90,22 @@ public class RolesAndPermissionsTests : PageTest
     }
 
     [Fact]
+    public async Task A_failed_permission_save_gives_the_save_button_back()
+    {
+        Store.Do(() => { Store.Permissions.Add(PolicyTracker.Service.Store.Clone(Store.Permissions.Single(p => p.PermissionId == 8))); return true; });
+        var page = Render<Permissions>();
+        page.WaitForAssertion(() => Assert.Equal(10, page.FindAll("tbody tr").Count));
+
+        await page.On(() => Row(page, "ViewQuotes").QuerySelector("button")!, e => e.ClickAsync(new()));
+        page.WaitForAssertion(() => Assert.Equal("ViewQuotes", page.Find(".modal input[type=text]").GetAttribute("value")));
+        await page.ClickOn(".modal button[type=submit]");
+        page.WaitForAssertion(() => Assert.Empty(page.FindAll(".modal")));
+
+        await page.On(() => Row(page, "ViewQuotes").QuerySelector("button")!, e => e.ClickAsync(new()));
+        page.WaitForAssertion(() => Assert.Equal("Save", page.Find(".modal button[type=submit]").TextContent.Trim()));
+    }
+
+    [Fact]
     public async Task The_permission_search_matches_name_description_and_account_type()
     {
         var page = OpenPermissions();

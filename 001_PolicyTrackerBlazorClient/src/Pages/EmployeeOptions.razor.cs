@@ -81,8 +81,8 @@ namespace PolicyTrackerBlazor.Client.Pages
                 value => employeeDetails.TrainingManagerGuid = value, true,
                 employees.Select(e => new SelectOption(e?.EmployeeGuid, e?.EmployeeName))));
 
-            // This select has no value or onchange binding, so the choice made here is neither
-            // read from nor written to employeeDetails.
+            // Bound as AddSelect binds, so the current group is shown and the choice is written
+            // back to employeeDetails.
             AddRow(builder, 19, "DCAT Review Group", b =>
             {
                 b.OpenElement(0, "div");
@@ -90,7 +90,10 @@ namespace PolicyTrackerBlazor.Client.Pages
                 b.OpenElement(2, "select");
                 b.AddAttribute(3, "class", "form-select");
                 b.AddAttribute(4, "id", "employeeDcatGroup");
-                AddOptions(b, 5, true, dcatGroups.Select(g => new SelectOption(g?.DcatReviewGroupId, g?.DcatReviewGroupName)));
+                b.AddAttribute(5, "value", BindConverter.FormatValue(employeeDetails.DcatReviewGroupId, (CultureInfo)null));
+                b.AddAttribute(6, "onchange", EventCallback.Factory.CreateBinder(this, value => employeeDetails.DcatReviewGroupId = value, employeeDetails.DcatReviewGroupId, (CultureInfo)null));
+                b.SetUpdatesAttributeName("value");
+                AddOptions(b, 7, true, dcatGroups.Select(g => new SelectOption(g?.DcatReviewGroupId, g?.DcatReviewGroupName)));
                 b.CloseElement();
                 b.CloseElement();
             });

@@ -49,13 +49,12 @@ namespace PolicyTrackerBlazor.Client.Pages
 
         public async Task OnClickHandler(Microsoft.AspNetCore.Components.Web.MouseEventArgs args)
         {
-            if (!string.IsNullOrEmpty(dateSearched))
+            // A missing, empty (a cleared date box) or unreadable entry gets the validation message
+            // below instead of a search.
+            if (DateTimeOffset.TryParse(dateSearched, out var newDate))
             {
                 ValidationMsg = null;
                 Loading = true;
-                // A missing or empty entry (a cleared date box) is caught by the validation message
-                // above; DateTimeOffset.Parse still throws on text it cannot read.
-                var newDate = DateTimeOffset.Parse(dateSearched);
                 ErrorLogsData = await ErrorLogManager.GetErrorLogs(newDate);
                 // Clearing the entry means a second click without a new date shows the validation
                 // message instead of reloading.

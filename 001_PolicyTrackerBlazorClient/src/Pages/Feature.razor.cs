@@ -74,11 +74,10 @@ namespace PolicyTrackerBlazor.Client.Pages
         {
             FeaturesBase = await GetFeatures();
             // Reapplies the stored search terms after each reload so saved changes do not clear an
-            // active search, though only the name is matched here while the search handlers also
-            // match the group.
-            Features = FeaturesBase.Where(x => x.FeatureName.ToLower().Contains(SearchTerm) && !x.IsRetired).ToList();
+            // active search; name or group is matched, as in the search handlers.
+            Features = FeaturesBase.Where(x => (x.FeatureName.ToLower().Contains(SearchTerm) || x.FeatureGroup.ToLower().Contains(SearchTerm)) && !x.IsRetired).ToList();
 
-            RetiredFeatures = FeaturesBase.Where(x => x.FeatureName.ToLower().Contains(RetiredSearchTerm) && x.IsRetired).ToList();
+            RetiredFeatures = FeaturesBase.Where(x => (x.FeatureName.ToLower().Contains(RetiredSearchTerm) || x.FeatureGroup.ToLower().Contains(RetiredSearchTerm)) && x.IsRetired).ToList();
 
             FeatureGroups = await GetFeatureGroups();
             SiteProjects = await GetSiteProjects();
@@ -151,8 +150,13 @@ namespace PolicyTrackerBlazor.Client.Pages
                 return false;
             }
 
-            // The group name is copied from the selected group id; with no group chosen
-            // SingleOrDefault returns null and this line throws.
+            if (FeatureGroups.All(g => g.FeatureGroupId != NewFeatureDetails.FeatureGroupId))
+            {
+                ShowToast("Feature Group is Required", BSColor.Danger);
+                return false;
+            }
+
+            // The group name is copied from the selected group id, which the check above found.
             NewFeatureDetails.FeatureGroup = FeatureGroups.Where(g => g.FeatureGroupId == NewFeatureDetails.FeatureGroupId).SingleOrDefault().FeatureGroupName.ToString();
             NewFeatureDetails.DateCreatedZoned = DateTimeOffset.Now;
             var result = await FeatureManager.AddFeature(NewFeatureDetails);
@@ -206,6 +210,12 @@ namespace PolicyTrackerBlazor.Client.Pages
         public async Task<bool> UpdateLiveDate(ChangeEventArgs e, int featureId)
         {
             var newdate = e.Value.ToString();
+            // Text that is not a date is refused like a failed update, not parsed into an exception.
+            if (newdate != "0000-00-00" && !DateTimeOffset.TryParse(newdate, out _))
+            {
+                ShowToast("Live Date Update Failed", BSColor.Danger);
+                return false;
+            }
 
             var feature = new Feature
             {
@@ -233,6 +243,12 @@ namespace PolicyTrackerBlazor.Client.Pages
         public async Task<bool> UpdateSunsetDate(ChangeEventArgs e, int featureId)
         {
             var newdate = e.Value.ToString();
+            // Text that is not a date is refused like a failed update, not parsed into an exception.
+            if (newdate != "0000-00-00" && !DateTimeOffset.TryParse(newdate, out _))
+            {
+                ShowToast("Sunset Date Update Failed", BSColor.Danger);
+                return false;
+            }
             var feature = new Feature
             {
                 FeatureId = featureId,

@@ -535,9 +535,10 @@ public class FeaturePage : FeatureBase
 
             builder.OpenElement(299, "div");
             builder.AddAttribute(300, "class", "col mb-3");
-            builder.AddMarkupContent(301, "<label for=\"featureGroup\">Feature Group:</label>\r\n                        ");
+            builder.AddMarkupContent(301, "<label for=\"featureGroup2\">Feature Group:</label>\r\n                        ");
             builder.OpenComponent<BSInput<int>>(302);
             builder.AddComponentParameter(303, "InputType", InputType.Select);
+            builder.AddComponentParameter(303, "id", "featureGroup2");
             builder.AddComponentParameter(304, "Value", EditFeatureDetails.FeatureGroupId);
             builder.AddComponentParameter(305, "ValueChanged", EventCallback.Factory.Create<int>(this, (int value) => EditFeatureDetails.FeatureGroupId = value));
             builder.AddComponentParameter(306, "ValueExpression", (Expression<Func<int>>)(() => EditFeatureDetails.FeatureGroupId));

@@ -183,19 +183,19 @@ public class PlanningPokerBase : PolicyTrackerBlazorComponentBase
         StateHasChanged();
     }
 
-    public void NextBacklog()
+    public async Task NextBacklog()
     {
         // Past the last item, or when the current item is not in the list, this goes back to the
         // first item. An empty list changes nothing.
         var index = SprintList.FindIndex(b => b.BacklogGuid == Backlog.BacklogGuid);
         if (index != -1 && index < SprintList.Count - 1)
         {
-            // SwapBacklog is not awaited, so the switch may finish after this method returns.
-            SwapBacklog(SprintList[index + 1]);
+            // Awaited, so a failed re-save reaches the caller instead of being lost.
+            await SwapBacklog(SprintList[index + 1]);
         }
         else if (SprintList.Any())
         {
-            SwapBacklog(SprintList[0]);
+            await SwapBacklog(SprintList[0]);
         }
     }
 

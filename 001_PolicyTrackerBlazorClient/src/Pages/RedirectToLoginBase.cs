@@ -19,19 +19,20 @@ namespace PolicyTrackerBlazor.Client.Pages
         private string GetLoginUrl()
         {
             var currentUri = new Uri(NavManager.Uri);
-            // The path is lowercased so the checks below match whatever the casing.
-            var encodedPath = currentUri.PathAndQuery.ToLower();
+            // The checks below ignore case, so the return address keeps its own casing.
+            var encodedPath = currentUri.PathAndQuery;
 
-            if (encodedPath.Contains("returnurl"))
+            if (encodedPath.Contains("returnurl", StringComparison.OrdinalIgnoreCase))
             {
-                // don't want a redirect within a redirect
-                return encodedPath;
+                // don't want a redirect within a redirect: the login page takes the return address
+                // that this one carries
+                return $"login{currentUri.Query}";
             }
 
             var encodedUrl = WebUtility.UrlEncode(encodedPath);
             // Login and logout pages never become the return target, so the user does not come
             // back to them after signing in.
-            if (encodedUrl.Contains("login") || encodedUrl.Contains("logout"))
+            if (encodedUrl.Contains("login", StringComparison.OrdinalIgnoreCase) || encodedUrl.Contains("logout", StringComparison.OrdinalIgnoreCase))
             {
                 return "login";
             }

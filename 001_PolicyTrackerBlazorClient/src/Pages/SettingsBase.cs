@@ -18,9 +18,12 @@ namespace PolicyTrackerBlazor.Client.Pages
     /// Push notification sign-up: the browser's subscription details come in through JS interop and
     /// are posted for the current account.
     /// </summary>
-    public class SettingsBase : PolicyTrackerBlazorComponentBase
+    public class SettingsBase : PolicyTrackerBlazorComponentBase, IDisposable
     {
         public AccountPushSubscription SubscriptionModelToSave = new AccountPushSubscription();
+
+        // Kept so that it is released with the page; the script holds it until then.
+        private DotNetObjectReference<SettingsBase> _selfReference;
 
         [Inject]
         protected ToastService ToastService { get; set; }
@@ -43,7 +46,8 @@ namespace PolicyTrackerBlazor.Client.Pages
             // first so the script can call UpdateSubscriptionModel.
             if (firstRender)
             {
-                await JSRuntime.InvokeVoidAsync("someJavaScriptFunction", DotNetObjectReference.Create(this));
+                _selfReference = DotNetObjectReference.Create(this);
+                await JSRuntime.InvokeVoidAsync("someJavaScriptFunction", _selfReference);
                 await JSRuntime.InvokeVoidAsync("main");
             }
         }
@@ -59,6 +63,11 @@ namespace PolicyTrackerBlazor.Client.Pages
             SubscriptionModelToSave.Endpoint = endpoint;
             SubscriptionModelToSave.P256dh = p256dh;
             SubscriptionModelToSave.Auth = auth;
+        }
+
+        public void Dispose()
+        {
+            _selfReference?.Dispose();
         }
     }
 }

@@ -162,9 +162,9 @@ namespace PolicyTrackerBlazor.Client.Pages
             {
                 foreach (var member in Members)
                 {
-                    // Existing members are matched by Name, not guid, so two employees with the
-                    // same name are treated as one here.
-                    if (member.Name == employee.Name)
+                    // Existing members are matched by guid, so two employees with the same name
+                    // stay apart.
+                    if (member.EmployeeGuid == employee.EmployeeGuid)
                     {
                         return;
                     }

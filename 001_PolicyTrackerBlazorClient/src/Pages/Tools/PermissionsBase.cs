@@ -116,8 +116,8 @@ namespace PolicyTrackerBlazor.Client.Pages.Tools
         // <returns></returns>
         public async Task OnUpdatePermission()
         {
-            // Any exception from the manager or from Single is caught here, so the button reset
-            // further down is skipped and the button can stay disabled on "Saving...".
+            // Any exception from the manager or from Single is caught here, and the catch gives the
+            // button back as the reset further down does.
             try
             {
                 // Check if the permission exists
@@ -169,6 +169,8 @@ namespace PolicyTrackerBlazor.Client.Pages.Tools
             catch (Exception)
             {
                 ShowToaster("An error occurred while loading the roles!", BSColor.Danger);
+                SaveLabel = "Save";
+                SaveButtonDisabled = false;
             }
         }
 

@@ -28,10 +28,10 @@ namespace PolicyTrackerBlazor.Client.Pages.Tools
 
         public int TotalSelectedCards { get; set; } = 0;
 
-        protected override async Task OnInitializedAsync()
+        protected override async Task OnParametersSetAsync()
         {
-            // Counted once at start; changes to single cards made elsewhere do not update this
-            // count.
+            // Recounted whenever the parent hands in its cards, so a new card list (cards deleted or
+            // a project dropped) gets its own count.
             TotalSelectedCards = CardModels.Count(c => c.IsSelected);
             StateHasChanged();
         }
