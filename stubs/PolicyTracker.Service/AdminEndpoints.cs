@@ -28,7 +28,7 @@ public static class AdminEndpoints
 
     public static void MapAdminEndpoints(this WebApplication app)
     {
-        // ---- sign-in (#80) ----
+        // ---- sign-in ----
         app.MapPost("/api/Authentication/Login", (Store s, LoginRequest body) => s.Do(() =>
         {
             var acct = s.Accounts.FirstOrDefault(a => a.Password != "" && a.Password == body?.PasswordHash
@@ -51,7 +51,7 @@ public static class AdminEndpoints
             });
         }));
 
-        // ---- security (#34-#37) ----
+        // ---- security ----
         app.MapGet("/api/Security/GetAccountAsync", (Store s, Guid accountGuid) =>
             s.One(() => s.Acct(accountGuid) is { } a ? new Account { AccountGuid = a.AccountGuid, UseTwoFactorAuthentication = a.UseTwoFactorAuthentication } : null));
         app.MapPut("/api/Security/ChangeEmployeePassword", (Store s, EmployeePasswordUpdate body) =>
@@ -61,7 +61,7 @@ public static class AdminEndpoints
         app.MapPut("/api/Security/UpdateTwoFactorAuthentication", (Store s, Account body) =>
             EditAccount(s, body.AccountGuid, a => a.UseTwoFactorAuthentication = !a.UseTwoFactorAuthentication));
 
-        // ---- employees and their lookups (#1-#6, #17, #23, #28, #48) ----
+        // ---- employees and their lookups ----
         app.MapGet("/api/AccountType/GetAccountTypes", (Store s) => s.Read(() => s.AccountTypes));
         app.MapGet("/api/DcatGroup/GetDcatGroups", (Store s) => s.Read(() => s.DcatGroups));
         app.MapGet("/api/DcatGroup/GetDcatGroupForAdminEditor", (Store s, Guid dcatGroupGuid) =>
@@ -83,7 +83,7 @@ public static class AdminEndpoints
             return true;
         }));
 
-        // ---- queues, power reports, roles per account (#24-#27, #29, #31) ----
+        // ---- queues, power reports, roles per account ----
         app.MapGet("/api/Queue/GetAllSharedQueues", (Store s, Guid employeeGuid) => s.Read(() =>
             s.Queues.Select(q => new Queue { QueueGuid = q.QueueGuid, QueueName = q.QueueName, isChecked = s.Acct(employeeGuid)?.QueueGuids.Contains(q.QueueGuid) == true })));
         app.MapPost("/api/Queue/UpdateSelectedQueues", (Store s, Guid accountGuid, List<Queue> body) =>
@@ -97,7 +97,7 @@ public static class AdminEndpoints
         app.MapPost("/api/Role/UpdateSelectedRoles", (Store s, Guid accountGuid, List<Role> body) =>
             EditAccount(s, accountGuid, a => a.RoleIds = body.Where(r => r.IsChecked).Select(r => r.RoleId).Distinct().ToList()));
 
-        // ---- roles and permissions (#18-#22, #30, #32, #33) ----
+        // ---- roles and permissions ----
         app.MapGet("/api/Role/GetAllRolesAndPermissions", (Store s) => s.Read(() => s.Roles.Select(r => ToRole(s, r, false))));
         app.MapPut("/api/Role/UpdateRolePermissions", (Store s, RolePermissionUpdateModel body) => s.Do(() =>
         {
@@ -140,7 +140,7 @@ public static class AdminEndpoints
             return true;
         }));
 
-        // ---- teams (#40-#47) ----
+        // ---- teams ----
         app.MapGet("/api/Team/GetTeams", (Store s) => s.Read(() => s.Teams));
         app.MapGet("/api/Team/GetTeam", (Store s, Guid teamGuid) => s.One(() => s.Teams.FirstOrDefault(t => t.TeamGuid == teamGuid)));
         app.MapGet("/api/Team/GetMembersGuid", (Store s, Guid teamGuid) => s.Read(() =>
@@ -180,7 +180,7 @@ public static class AdminEndpoints
             return true;
         }));
 
-        // ---- features, feature groups, site projects (#8-#16, #38, #39) ----
+        // ---- features, feature groups, site projects ----
         app.MapGet("/api/FeatureGroup/GetFeatureGroups", (Store s) => s.Read(() => s.FeatureGroups));
         app.MapGet("/api/FeatureGroup/GetFeatureGroup", (Store s, int featureGroupId) => s.One(() => s.FeatureGroups.FirstOrDefault(g => g.FeatureGroupId == featureGroupId)));
         app.MapGet("/api/SiteProject/GetSiteProjects", (Store s) => s.Read(() => s.SiteProjects));
@@ -212,7 +212,7 @@ public static class AdminEndpoints
         app.MapPut("/api/Feature/UpdateFeatureSunsetDate", (Store s, int featureId, Feature body) => EditFeature(s, featureId, body, f => f.FeatureSunsetDateZoned = body.FeatureSunsetDateZoned));
         app.MapPut("/api/Feature/UpdateFeatureIsRetired", (Store s, int featureId, Feature body) => EditFeature(s, featureId, body, f => f.IsRetired = body.IsRetired));
 
-        // ---- error logs (#7) ----
+        // ---- error logs ----
         app.MapGet("/api/Error/GetErrorLog", (Store s, string errorLogDate) =>
         {
             // A '+' that arrived unencoded reads as a space.
@@ -222,7 +222,7 @@ public static class AdminEndpoints
                 .OrderByDescending(l => l.ErrorDate).Cast<ZenvotraApi.Shared.Logging.ErrorLog>().ToList()));
         });
 
-        // ---- word puzzles (#49-#52) ----
+        // ---- word puzzles ----
         app.MapGet("/api/WordPuzzle/GetWordPuzzle", (Store s) => s.Read(() => s.WordPuzzles));
         app.MapGet("/api/WordPuzzle/GetLatestWordPuzzle", (Store s) => s.One(() =>
             s.WordPuzzles.OrderByDescending(w => w.DateRan).ThenByDescending(w => w.WordPuzzleId).FirstOrDefault()));
@@ -245,7 +245,7 @@ public static class AdminEndpoints
             return true;
         }));
 
-        // ---- release notes (#53-#55) ----
+        // ---- release notes ----
         app.MapGet("/api/WorkItem/GetReleaseNotes", (Store s) => s.Read(() => new ZenvotraApi.Shared.Tfs.ReleaseNotes
         {
             SprintName = s.SprintName,
@@ -258,7 +258,7 @@ public static class AdminEndpoints
             return true;
         }));
 
-        // ---- push subscriptions (#79) ----
+        // ---- push subscriptions ----
         app.MapPost("/api/AccountPushSubscription/Subscribe", (Store s, AccountPushSubscription body) => s.Read(() =>
         {
             s.Subscriptions.RemoveAll(x => x.AccountGuid == body.AccountGuid && x.Endpoint == body.Endpoint);

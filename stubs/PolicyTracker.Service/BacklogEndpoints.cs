@@ -8,7 +8,7 @@ public static class BacklogEndpoints
 {
     public static void MapBacklogEndpoints(this WebApplication app)
     {
-        // #70: the items in poker; the employee guid does not narrow the list (every voter sees the sprint).
+        // The items in poker; the employee guid does not narrow the list (every voter sees the sprint).
         app.MapGet("/api/Backlog/GetSprintList", (Store s, Guid? employeeGuid) => s.Read(() =>
             s.Backlogs.Where(b => b.SprintGuid != Guid.Empty && !b.IsArchived).ToList()));
         app.MapGet("/api/Backlog/GetAll", (Store s) => s.Read(() => s.Backlogs));
@@ -50,7 +50,7 @@ public static class BacklogEndpoints
             return a;
         }));
 
-        // #75: the posted waiting items with Selected join the current sprint.
+        // The posted waiting items with Selected join the current sprint.
         app.MapPost("/api/Backlog/SubmitCards", (Store s, BacklogListModel body) => s.Read(() =>
         {
             foreach (var posted in body.Backlogs.Where(x => x.Selected))
@@ -58,7 +58,7 @@ public static class BacklogEndpoints
                     b.SprintGuid = s.CurrentSprintGuid;
             return body;
         }));
-        // #76: the posted poker items with Selected are archived; the answer is one Backlog (the last archived).
+        // The posted poker items with Selected are archived; the answer is one Backlog (the last archived).
         app.MapPost("/api/Backlog/ArchiveBacklog", (Store s, BacklogListModel body) => s.Read(() =>
         {
             Backlog last = null;

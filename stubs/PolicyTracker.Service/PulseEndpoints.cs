@@ -11,7 +11,7 @@ public static class PulseEndpoints
 {
     public static void MapPulseEndpoints(this WebApplication app)
     {
-        // ---- Pulse (#56-#64) ----
+        // ---- Pulse ----
         app.MapGet("/api/Pulse/SetUpDashboard", (Store s) => s.Read(() => s.PulseAccounts.Where(r => r.InPulse).Select(r => new PulseDashboard
         {
             CarrierSubmissionGuid = r.CarrierSubmissionGuid,
@@ -97,7 +97,7 @@ public static class PulseEndpoints
             return mail;
         }));
 
-        // ---- documents (#65-#67 and the download address that CloudUrl points at) ----
+        // ---- documents and the download address that CloudUrl points at ----
         app.MapPost("/api/Doc/FullRenameDoc", (Store s, DocModel body) => s.One<DocModel>(() =>
         {
             var d = s.Docs.FirstOrDefault(x => x.DocGuid == body.DocGuid);
@@ -135,7 +135,7 @@ public static class PulseEndpoints
             return Results.File(d.Bytes.ToArray(), type);
         }));
 
-        // ---- notes (#68, #69) ----
+        // ---- notes ----
         app.MapPost("/api/Note/SaveNote", (Store s, Note body) => s.One(() =>
         {
             if (body.ActivityHistoryGuid == Guid.Empty)

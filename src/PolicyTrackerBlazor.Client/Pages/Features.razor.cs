@@ -219,7 +219,7 @@ public class FeaturePage : FeatureBase
                         tab.OpenComponent<BSButton>(106);
                         tab.AddComponentParameter(107, "Class", "btn btn-warning mx-5");
                         // A single click calls UpdateRetiredStatus with only this row's FeatureId.
-                        // The shown code has no confirmation step.
+                        // There is no confirmation step.
                         tab.AddComponentParameter(108, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => UpdateRetiredStatus(feature.FeatureId)));
                         tab.AddAttribute(109, "ChildContent", (RenderFragment)(content =>
                             content.AddMarkupContent(110, "\r\n                                    Tag me back in coach\r\n                                ")));
@@ -413,8 +413,8 @@ public class FeaturePage : FeatureBase
         builder.AddMarkupContent(219, "\r\n                ");
         builder.OpenComponent<BSButton>(220);
         builder.AddComponentParameter(221, "class", "btn-primary d-flex justify-content-lg-center");
-        // Save calls AddNewFeature with whatever NewFeatureDetails holds. The shown code performs
-        // no form-level validation before this call.
+        // Save calls AddNewFeature with whatever NewFeatureDetails holds. No form-level validation
+        // runs before this call.
         builder.AddComponentParameter(222, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => AddNewFeature()));
         builder.AddAttribute(223, "ChildContent", (RenderFragment)(content =>
             content.AddMarkupContent(224, "\r\n                    Save\r\n                ")));

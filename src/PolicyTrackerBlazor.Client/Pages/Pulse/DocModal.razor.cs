@@ -72,8 +72,7 @@ namespace PolicyTrackerBlazor.Client.Pages.Pulse
                 {
                     footer.OpenComponent<BSButton>(19);
                     footer.AddComponentParameter(20, "Class", "btn btn-primary");
-                    // Save calls SaveRename on the base class. This file adds nothing beyond the
-                    // markup.
+                    // Save calls SaveRename on the base class.
                     footer.AddComponentParameter(21, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, SaveRename));
                     footer.AddAttribute(22, "ChildContent", (RenderFragment)(button =>
                     {

@@ -46,7 +46,6 @@ namespace PolicyTrackerBlazor.Client.Pages.Tools
             }
             catch (Exception)
             {
-                // The message says roles although this page loads permissions.
                 ShowToaster("An error occurred while loading the roles!", BSColor.Danger);
             }
             await base.OnInitializedAsync();
