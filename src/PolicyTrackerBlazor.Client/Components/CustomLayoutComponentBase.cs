@@ -22,7 +22,7 @@ namespace PolicyTrackerBlazor.Client.Components
         {
             // Falls back to Guid.Empty when there is no service or no signed-in user; the value is
             // not stored.
-            var x = UserAuth?.CurrentUser?.AccountGuid ?? Guid.Empty;
+            _ = UserAuth?.CurrentUser?.AccountGuid ?? Guid.Empty;
         }
     }
 }

@@ -19,8 +19,7 @@ namespace PolicyTrackerBlazor.Client.Managers
         public async Task<List<AccountType>> GetAccountTypes()
         {
             QueryStringBuilder apiActionQB = new("/AccountType/GetAccountTypes");
-            List<AccountType> accountTypeList = await new ZenvotraComponentApiBase(HttpClient).GetAsync<List<AccountType>>(apiActionQB.ToString(), UserAuth?.CurrentUser?.JwtToken, null);
-            return accountTypeList;
+            return await new ZenvotraComponentApiBase(HttpClient).GetAsync<List<AccountType>>(apiActionQB.ToString(), UserAuth?.CurrentUser?.JwtToken, null);
         }
     }
 }

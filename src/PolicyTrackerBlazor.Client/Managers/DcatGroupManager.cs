@@ -18,16 +18,14 @@ namespace PolicyTrackerBlazor.Client.Managers
         public async Task<List<DcatGroup>> GetDcatGroups()
         {
             QueryStringBuilder apiActionQB = new("/DcatGroup/GetDcatGroups");
-            List<DcatGroup> dcatGroupList = await new ZenvotraComponentApiBase(HttpClient).GetAsync<List<DcatGroup>>(apiActionQB.ToString(), UserAuth?.CurrentUser?.JwtToken, null);
-            return dcatGroupList;
+            return await new ZenvotraComponentApiBase(HttpClient).GetAsync<List<DcatGroup>>(apiActionQB.ToString(), UserAuth?.CurrentUser?.JwtToken, null);
         }
 
         public async Task<DcatGroup> GetDcatGroupForAdminEditor(Guid DcatGroupGuid)
         {
             QueryStringBuilder apiActionQB = new("/DcatGroup/GetDcatGroupForAdminEditor");
             apiActionQB.Add(nameof(DcatGroupGuid), DcatGroupGuid);
-            DcatGroup dcatGroup = await new ZenvotraComponentApiBase(HttpClient).GetAsync<DcatGroup>(apiActionQB.ToString(), UserAuth?.CurrentUser?.JwtToken, null);
-            return dcatGroup;
+            return await new ZenvotraComponentApiBase(HttpClient).GetAsync<DcatGroup>(apiActionQB.ToString(), UserAuth?.CurrentUser?.JwtToken, null);
         }
     }
 }

@@ -44,7 +44,7 @@ namespace PolicyTrackerBlazor.Client.Pages
                 formBuilder.AddAttribute(9, "Value", NewQuestion.QuestionText);
                 // ValueExpression is required by InputText for validation and must point at the
                 // same property that ValueChanged writes.
-                formBuilder.AddAttribute(10, "ValueChanged", EventCallback.Factory.Create<string>(this, new Action<string>(value => NewQuestion.QuestionText = value)));
+                formBuilder.AddAttribute(10, "ValueChanged", EventCallback.Factory.Create<string>(this, value => NewQuestion.QuestionText = value));
                 formBuilder.AddAttribute(11, "ValueExpression", (Expression<Func<string>>)(() => NewQuestion.QuestionText));
                 formBuilder.CloseComponent();
 

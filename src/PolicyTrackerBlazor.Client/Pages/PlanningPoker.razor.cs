@@ -77,7 +77,7 @@ public class PlanningPoker:PlanningPokerBase
         builder.OpenElement(31, "div");
         builder.AddAttribute(32, "class", "col-4");
         builder.OpenComponent<TaskList>(33);
-        builder.AddComponentParameter(34, "Tasks", (IEnumerable<string>)Backlog.Tasks);
+        builder.AddComponentParameter(34, "Tasks", Backlog.Tasks);
         builder.CloseComponent();
         builder.CloseElement();
 

@@ -92,7 +92,7 @@ namespace PolicyTrackerBlazor.Client.Pages
             var queryStringBuilder = new QueryStringBuilder("/Backlog/ArchiveBacklog");
 
             var api = new PolicyTrackerBlazorApiBase(HttpClient);
-            var result = await api.PostAsync<Backlog, BacklogListModel>(queryStringBuilder.ToString(), PokeredList, UserAuth?.CurrentUser?.JwtToken);
+            await api.PostAsync<Backlog, BacklogListModel>(queryStringBuilder.ToString(), PokeredList, UserAuth?.CurrentUser?.JwtToken);
 
             foreach (var item in toArchive)
             {
@@ -108,7 +108,7 @@ namespace PolicyTrackerBlazor.Client.Pages
             var api = new PolicyTrackerBlazorApiBase(HttpClient);
             var queryStringBuilder = new QueryStringBuilder("/Backlog/SubmitAdjustedScore");
 
-            var result = await api.PostAsync<Backlog, Backlog>(queryStringBuilder.ToString(), backlog, UserAuth?.CurrentUser?.JwtToken);
+            await api.PostAsync<Backlog, Backlog>(queryStringBuilder.ToString(), backlog, UserAuth?.CurrentUser?.JwtToken);
             ToastService.ShowToast("Added to DevOps!", ToastLevelEnum.Success, 5000);
 
             StateHasChanged();  

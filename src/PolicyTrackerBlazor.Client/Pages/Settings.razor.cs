@@ -24,7 +24,7 @@ public class Settings : SettingsBase
         builder.AddComponentParameter(4, "id", "form");
         builder.AddComponentParameter(5, "Model", SubscriptionModelToSave);
         // Only called after DataAnnotationsValidator passes on SubscriptionModelToSave.
-        builder.AddComponentParameter(6, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, new Func<Task>(HandleValidSubmit)));
+        builder.AddComponentParameter(6, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, HandleValidSubmit));
         // The EditContext argument is ignored; fields bind straight to SubscriptionModelToSave.
         builder.AddAttribute(7, "ChildContent", (RenderFragment<EditContext>)(context => BuildFormContent));
         builder.CloseComponent();

@@ -84,7 +84,7 @@ public class PolicyTrackerBlazorApiBase
 
                 if (StatusCode == HttpStatusCode.ServiceUnavailable)
                 {
-                    Error = new ApiError(503, HttpStatusCode.ServiceUnavailable.ToString(), errorMessage);
+                    Error = new ApiError((int)HttpStatusCode.ServiceUnavailable, HttpStatusCode.ServiceUnavailable.ToString(), errorMessage);
                 }
 
                 throw new TimeoutException(errorMessage);
@@ -146,7 +146,7 @@ public class PolicyTrackerBlazorApiBase
         {
             result = JsonSerializer.Deserialize<T>(strResult, options);
         }
-        catch (Exception ex)
+        catch (Exception)
         {
             // Bad JSON becomes default(T) rather than an exception; the caller decides whether
             // that is an error.

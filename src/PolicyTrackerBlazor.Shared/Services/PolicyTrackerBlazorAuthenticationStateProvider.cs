@@ -48,11 +48,9 @@ public class PolicyTrackerBlazorAuthenticationStateProvider : AuthenticationStat
             // Sets the token on the shared HttpClient so later requests carry it.
             _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("bearer", applicationUser.JwtToken);
 
-            AuthenticationState authenticationState = new AuthenticationState(new ClaimsPrincipal(new ClaimsIdentity(GetClaimsFromSavedUser(applicationUser), "jwt")));
-
-            return authenticationState;
+            return new AuthenticationState(new ClaimsPrincipal(new ClaimsIdentity(GetClaimsFromSavedUser(applicationUser), "jwt")));
         }
-        catch (Exception ex)
+        catch (Exception)
         {
             // Any parse or claim failure leaves the user anonymous instead of failing the render.
             return new AuthenticationState(_anonymous);

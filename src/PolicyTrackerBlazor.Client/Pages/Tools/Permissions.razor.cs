@@ -43,7 +43,7 @@ public class Permissions : PermissionsBase
 		__builder.OpenElement(9, "div");
 		__builder.AddAttribute(10, "class", "navbar-brand");
 		__builder.OpenComponent<BlazorStrap.V5.BSButton>(11);
-		__builder.AddComponentParameter(12, "Color", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorStrap.BSColor>(global::BlazorStrap.BSColor.Success));
+		__builder.AddComponentParameter(12, "Color", global::BlazorStrap.BSColor.Success);
 		__builder.AddComponentParameter(13, "Class", "btn-sm");
 		// This button opens the modal by its DataId, so it must match the "new-permission-modal"
 		// id given further down.
@@ -101,12 +101,12 @@ public class Permissions : PermissionsBase
 					// their position in the list, with no key, so a row's component state follows
 					// its index when the results reorder.
 					__builder.OpenComponent<PermissionItem>(37);
-					__builder.AddComponentParameter(38, "Permission", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::ZenvotraApi.Shared.Permission>(item));
-					__builder.AddComponentParameter(39, "SelectedPermission", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::PolicyTrackerBlazor.Shared.Models.Tools.PermissionModel>(SelectedPermission));
+					__builder.AddComponentParameter(38, "Permission", item);
+					__builder.AddComponentParameter(39, "SelectedPermission", SelectedPermission);
 					// Each row can replace SelectedPermission through this callback. The edit form
 					// below binds its Model and every field to that same object, so choosing a row
 					// fills the edit modal without a separate copy step.
-					__builder.AddComponentParameter(40, "SelectedPermissionChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<global::PolicyTrackerBlazor.Shared.Models.Tools.PermissionModel>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<PolicyTrackerBlazor.Shared.Models.Tools.PermissionModel>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => SelectedPermission = __value, SelectedPermission))));
+					__builder.AddComponentParameter(40, "SelectedPermissionChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<PolicyTrackerBlazor.Shared.Models.Tools.PermissionModel>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => SelectedPermission = __value, SelectedPermission)));
 					__builder.CloseComponent();
 				}
 			}
@@ -130,8 +130,8 @@ public class Permissions : PermissionsBase
 		// invalid submit keeps the modal open with its feedback showing. IsStaticBackdrop stops a
 		// click outside the modal from dismissing it, so it closes only through Cancel or a valid
 		// save.
-		__builder.AddComponentParameter(46, "HideOnValidSubmit", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(true));
-		__builder.AddComponentParameter(47, "IsStaticBackdrop", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(true));
+		__builder.AddComponentParameter(46, "HideOnValidSubmit", true);
+		__builder.AddComponentParameter(47, "IsStaticBackdrop", true);
 		__builder.AddAttribute(48, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder2) => {
 			__builder2.OpenComponent<global::BlazorStrap.V5.BSForm<PermissionModel>>(49);
 			__builder2.AddComponentParameter(50, "DataId", "edit-permission-form");
@@ -139,7 +139,7 @@ public class Permissions : PermissionsBase
 			// SelectedPermission at render time. If it were null when this modal renders, the
 			// property reads would throw, so the base class has to keep it assigned from the first
 			// render onward.
-			__builder2.AddComponentParameter(51, "Model", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<PermissionModel>(SelectedPermission));
+			__builder2.AddComponentParameter(51, "Model", SelectedPermission);
 			__builder2.AddComponentParameter(52, "OnValidSubmit", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Forms.EditContext>(this, OnUpdatePermission));
 			__builder2.AddAttribute(53, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder3) => {
 				// The validator reads the data annotations on PermissionModel. Any rule for Name
@@ -167,17 +167,17 @@ public class Permissions : PermissionsBase
 					__builder4.CloseComponent();
 					__builder4.AddMarkupContent(67, "\r\n                ");
 					__builder4.OpenComponent<global::BlazorStrap.V5.BSInput<string>>(68);
-					__builder4.AddComponentParameter(69, "InputType", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorStrap.InputType>(global::BlazorStrap.InputType.Text));
-					__builder4.AddComponentParameter(70, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(SelectedPermission.Name));
-					__builder4.AddComponentParameter(71, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<string>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => SelectedPermission.Name = __value, SelectedPermission.Name))));
+					__builder4.AddComponentParameter(69, "InputType", global::BlazorStrap.InputType.Text);
+					__builder4.AddComponentParameter(70, "Value", SelectedPermission.Name);
+					__builder4.AddComponentParameter(71, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => SelectedPermission.Name = __value, SelectedPermission.Name)));
 					// This is the same validation as in the edit form, applied here to
 					// NewPermission. Its AccountTypeId is editable in this form, so a rule on that
 					// field takes effect only in this form.
-					__builder4.AddComponentParameter(72, "ValueExpression", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<System.Func<string>>>(() => SelectedPermission.Name));
+					__builder4.AddComponentParameter(72, "ValueExpression", (global::System.Linq.Expressions.Expression<System.Func<string>>)(() => SelectedPermission.Name));
 					__builder4.CloseComponent();
 					__builder4.AddMarkupContent(73, "\r\n                ");
 					__builder4.OpenComponent<global::BlazorStrap.V5.BSFeedback<string>>(74);
-					__builder4.AddComponentParameter(75, "For", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<System.Func<string>>>(() => SelectedPermission.Name));
+					__builder4.AddComponentParameter(75, "For", (global::System.Linq.Expressions.Expression<System.Func<string>>)(() => SelectedPermission.Name));
 					__builder4.CloseComponent();
 					__builder4.CloseElement();
 					__builder4.AddMarkupContent(76, "\r\n            ");
@@ -195,7 +195,7 @@ public class Permissions : PermissionsBase
 					__builder4.CloseComponent();
 					__builder4.AddMarkupContent(83, "\r\n                ");
 					__builder4.OpenComponent<global::BlazorStrap.V5.BSFeedback<int>>(84);
-					__builder4.AddComponentParameter(85, "For", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<System.Func<int>>>(() => SelectedPermission.AccountTypeId));
+					__builder4.AddComponentParameter(85, "For", (global::System.Linq.Expressions.Expression<System.Func<int>>)(() => SelectedPermission.AccountTypeId));
 					__builder4.CloseComponent();
 					__builder4.CloseElement();
 					__builder4.AddMarkupContent(86, "\r\n            ");
@@ -252,8 +252,8 @@ public class Permissions : PermissionsBase
 					// "edit-permission-form" on one side without the other leaves the button
 					// unable to submit.
 					__builder4.AddComponentParameter(116, "Target", "edit-permission-form");
-					__builder4.AddComponentParameter(117, "IsSubmit", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(true));
-					__builder4.AddComponentParameter(118, "Color", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorStrap.BSColor>(global::BlazorStrap.BSColor.Primary));
+					__builder4.AddComponentParameter(117, "IsSubmit", true);
+					__builder4.AddComponentParameter(118, "Color", global::BlazorStrap.BSColor.Primary);
 					__builder4.AddAttribute(119, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder5) => {
 						__builder5.AddMarkupContent(120, "<i class=\"bi bi-floppy\"></i> ");
 						// SaveLabel is shared by both modals, so whatever text it holds appears on
@@ -277,16 +277,16 @@ public class Permissions : PermissionsBase
 		// Opening the new modal always hands OnNewPermission a fresh PermissionModel. That way a
 		// form that was cancelled or half filled does not carry its values into the next "New
 		// Permission".
-		__builder.AddComponentParameter(125, "OnShow", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<global::BlazorStrap.Shared.Components.Modal.BSModalBase>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::BlazorStrap.Shared.Components.Modal.BSModalBase>(this, () => OnNewPermission(new PermissionModel()))));
-		__builder.AddComponentParameter(126, "HideOnValidSubmit", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(true));
-		__builder.AddComponentParameter(127, "IsStaticBackdrop", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(true));
+		__builder.AddComponentParameter(125, "OnShow", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::BlazorStrap.Shared.Components.Modal.BSModalBase>(this, () => OnNewPermission(new PermissionModel())));
+		__builder.AddComponentParameter(126, "HideOnValidSubmit", true);
+		__builder.AddComponentParameter(127, "IsStaticBackdrop", true);
 		__builder.AddAttribute(128, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder2) => {
 			__builder2.OpenComponent<global::BlazorStrap.V5.BSForm<PermissionModel>>(129);
 			__builder2.AddComponentParameter(130, "DataId", "new-permission-form");
 			// NewPermission has to be non-null before the first render, because the bindings below
 			// read its Name, AccountTypeId, Description, IsDeny and AccountTypes whether or not
 			// the modal is visible.
-			__builder2.AddComponentParameter(131, "Model", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<PermissionModel>(NewPermission));
+			__builder2.AddComponentParameter(131, "Model", NewPermission);
 			__builder2.AddComponentParameter(132, "OnValidSubmit", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Forms.EditContext>(this, OnSavePermission));
 			__builder2.AddAttribute(133, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder3) => {
 				__builder3.OpenComponent<global::Microsoft.AspNetCore.Components.Forms.DataAnnotationsValidator>(134);
@@ -311,14 +311,14 @@ public class Permissions : PermissionsBase
 					__builder4.CloseComponent();
 					__builder4.AddMarkupContent(147, "\r\n                ");
 					__builder4.OpenComponent<global::BlazorStrap.V5.BSInput<string>>(148);
-					__builder4.AddComponentParameter(149, "InputType", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorStrap.InputType>(global::BlazorStrap.InputType.Text));
-					__builder4.AddComponentParameter(150, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(NewPermission.Name));
-					__builder4.AddComponentParameter(151, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<string>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => NewPermission.Name = __value, NewPermission.Name))));
-					__builder4.AddComponentParameter(152, "ValueExpression", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<System.Func<string>>>(() => NewPermission.Name));
+					__builder4.AddComponentParameter(149, "InputType", global::BlazorStrap.InputType.Text);
+					__builder4.AddComponentParameter(150, "Value", NewPermission.Name);
+					__builder4.AddComponentParameter(151, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => NewPermission.Name = __value, NewPermission.Name)));
+					__builder4.AddComponentParameter(152, "ValueExpression", (global::System.Linq.Expressions.Expression<System.Func<string>>)(() => NewPermission.Name));
 					__builder4.CloseComponent();
 					__builder4.AddMarkupContent(153, "\r\n                ");
 					__builder4.OpenComponent<global::BlazorStrap.V5.BSFeedback<string>>(154);
-					__builder4.AddComponentParameter(155, "For", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<System.Func<string>>>(() => NewPermission.Name));
+					__builder4.AddComponentParameter(155, "For", (global::System.Linq.Expressions.Expression<System.Func<string>>)(() => NewPermission.Name));
 					__builder4.CloseComponent();
 					__builder4.CloseElement();
 					__builder4.AddMarkupContent(156, "\r\n            ");
@@ -332,12 +332,12 @@ public class Permissions : PermissionsBase
 					__builder4.CloseComponent();
 					__builder4.AddMarkupContent(162, "\r\n                ");
 					__builder4.OpenComponent<global::BlazorStrap.V5.BSInput<int>>(163);
-					__builder4.AddComponentParameter(164, "InputType", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorStrap.InputType>(global::BlazorStrap.InputType.Select));
+					__builder4.AddComponentParameter(164, "InputType", global::BlazorStrap.InputType.Select);
 					__builder4.AddAttribute(165, "placeholder", "Select Account");
-					__builder4.AddComponentParameter(166, "Size", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorStrap.V5.Size>(global::BlazorStrap.V5.Size.Medium));
-					__builder4.AddComponentParameter(167, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(NewPermission.AccountTypeId));
-					__builder4.AddComponentParameter(168, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<int>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<int>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => NewPermission.AccountTypeId = __value, NewPermission.AccountTypeId))));
-					__builder4.AddComponentParameter(169, "ValueExpression", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<System.Func<int>>>(() => NewPermission.AccountTypeId));
+					__builder4.AddComponentParameter(166, "Size", global::BlazorStrap.V5.Size.Medium);
+					__builder4.AddComponentParameter(167, "Value", NewPermission.AccountTypeId);
+					__builder4.AddComponentParameter(168, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<int>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => NewPermission.AccountTypeId = __value, NewPermission.AccountTypeId)));
+					__builder4.AddComponentParameter(169, "ValueExpression", (global::System.Linq.Expressions.Expression<System.Func<int>>)(() => NewPermission.AccountTypeId));
 					__builder4.AddAttribute(170, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder5) => {
 						// The "select account" option carries the value 0, which is also the
 						// default of an int. Until the user picks an entry, AccountTypeId stays 0
@@ -362,7 +362,7 @@ public class Permissions : PermissionsBase
 					__builder4.CloseComponent();
 					__builder4.AddMarkupContent(175, "\r\n                ");
 					__builder4.OpenComponent<global::BlazorStrap.V5.BSFeedback<int>>(176);
-					__builder4.AddComponentParameter(177, "For", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<System.Func<int>>>(() => NewPermission.AccountTypeId));
+					__builder4.AddComponentParameter(177, "For", (global::System.Linq.Expressions.Expression<System.Func<int>>)(() => NewPermission.AccountTypeId));
 					__builder4.CloseComponent();
 					__builder4.CloseElement();
 					__builder4.AddMarkupContent(178, "\r\n            ");
@@ -410,8 +410,8 @@ public class Permissions : PermissionsBase
 					// This button reaches the new form by its DataId, in the same way as the edit
 					// form's Save button, so both strings must stay identical.
 					__builder4.AddComponentParameter(208, "Target", "new-permission-form");
-					__builder4.AddComponentParameter(209, "IsSubmit", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(true));
-					__builder4.AddComponentParameter(210, "Color", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorStrap.BSColor>(global::BlazorStrap.BSColor.Primary));
+					__builder4.AddComponentParameter(209, "IsSubmit", true);
+					__builder4.AddComponentParameter(210, "Color", global::BlazorStrap.BSColor.Primary);
 					__builder4.AddAttribute(211, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder5) => {
 						__builder5.AddMarkupContent(212, "<i class=\"bi bi-floppy\"></i> ");
 						__builder5.AddContent(213, SaveLabel);

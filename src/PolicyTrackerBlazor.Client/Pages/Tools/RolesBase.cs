@@ -124,7 +124,7 @@ public class RolesBase : PolicyTrackerBlazorComponentBase
     {
         var role = new Role
         {
-            RoleName = NewRole?.RoleName ?? null,
+            RoleName = NewRole?.RoleName,
             AccountType = new AccountType
             {
                 AccountTypeId = NewRole!.AccountTypeId

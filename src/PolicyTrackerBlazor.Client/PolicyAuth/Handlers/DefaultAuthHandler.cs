@@ -20,7 +20,7 @@ namespace PolicyTrackerBlazor.Client.PolicyAuth.Handlers
             AuthorizationHandlerContext context,
             AuthenticatedRequirement requirement)
         {
-            Uri url = new(_NavManager.Uri);
+            _ = new Uri(_NavManager.Uri);
 
             // When there is no user, or the user's account GUID is empty, the handler returns
             // without calling Succeed. The requirement then stays unmet and authorization fails.
