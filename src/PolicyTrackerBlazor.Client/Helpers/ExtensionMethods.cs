@@ -49,13 +49,12 @@ namespace PolicyTrackerBlazor.Client.Helpers
 
 
         /// <summary>
-        /// Despite the parameter name, the list holds types, each registered as both service and
-        /// implementation.
+        /// Each type in the list is registered as both service and implementation.
         /// </summary>
-        private static void RegisterServicesFromAssemblyScoped(IServiceCollection services, List<Type> assemblies)
+        private static void RegisterServicesFromAssemblyScoped(IServiceCollection services, List<Type> types)
         {
-            foreach (var assembly in assemblies)
-                services.AddScoped(assembly, assembly);
+            foreach (var type in types)
+                services.AddScoped(type, type);
         }
 
         #endregion

@@ -89,12 +89,12 @@ namespace PolicyTrackerBlazor.Client.Managers
         /// A DELETE carries no body here, so the member list is JSON-serialized into the "teams"
         /// query parameter. Large lists lengthen the URL accordingly.
         /// </summary>
-        public async Task<bool> DeleteTeam(Guid teamGuid, List<TeamEmployee> teams)
+        public async Task<bool> DeleteTeam(Guid teamGuid, List<TeamEmployee> members)
         {
             QueryStringBuilder url = new QueryStringBuilder("/Team/DeleteTeam");
 
             url.Add("teamGuid", teamGuid);
-            url.Add("teams", JsonSerializer.Serialize(teams));
+            url.Add("teams", JsonSerializer.Serialize(members));
 
             return await new ZenvotraComponentApiBase(HttpClient).DeleteAsync<bool>(url.ToString(), UserAuth?.CurrentUser?.JwtToken);
         }
@@ -103,13 +103,13 @@ namespace PolicyTrackerBlazor.Client.Managers
         /// <summary>
         /// Unlike the delete calls, the members to add are posted as the request body.
         /// </summary>
-        public async Task<bool> AddMembers(Guid teamGuid, List<TeamEmployee> teams)
+        public async Task<bool> AddMembers(Guid teamGuid, List<TeamEmployee> members)
         {
             QueryStringBuilder url = new QueryStringBuilder("/Team/AddMembers");
 
             url.Add("teamGuid", teamGuid);
 
-            return await new ZenvotraComponentApiBase(HttpClient).PostAsync<bool, List<TeamEmployee>>(url.ToString(), teams, UserAuth?.CurrentUser?.JwtToken);
+            return await new ZenvotraComponentApiBase(HttpClient).PostAsync<bool, List<TeamEmployee>>(url.ToString(), members, UserAuth?.CurrentUser?.JwtToken);
         }
 
 
@@ -117,12 +117,12 @@ namespace PolicyTrackerBlazor.Client.Managers
         /// Same shape as DeleteTeam: the members to remove go as JSON in the query string, not in a
         /// body.
         /// </summary>
-        public async Task<bool> DeleteMembers(Guid teamGuid, List<TeamEmployee> teams)
+        public async Task<bool> DeleteMembers(Guid teamGuid, List<TeamEmployee> members)
         {
             QueryStringBuilder url = new QueryStringBuilder("/Team/DeleteMembers");
 
             url.Add("teamGuid", teamGuid);
-            url.Add("teams", JsonSerializer.Serialize(teams));
+            url.Add("teams", JsonSerializer.Serialize(members));
 
             return await new ZenvotraComponentApiBase(HttpClient).DeleteAsync<bool>(url.ToString(), UserAuth?.CurrentUser?.JwtToken);
         }

@@ -16,25 +16,25 @@ namespace PolicyTrackerBlazor.Client.Pages
     public class Divisions : ComponentBase
     {
         /// <summary>
-        /// selectedYear is bound two-way to the number input. years1 holds that year and the two
+        /// selectedYear is bound two-way to the number input. recentYears holds that year and the two
         /// years before it.
         /// </summary>
         private int selectedYear;
-        private int[] years1;
+        private int[] recentYears;
         private string selectedYearText;
         private bool isDropdownOpen;
         private string dropdownDisplay;
-        private List<int> years2;
+        private List<int> periodYears;
 
         //  2020 - 2025
         public Divisions()
         {
-            // The page starts on the current local year. years1 is derived from it in
+            // The page starts on the current local year. recentYears is derived from it in
             // OnInitialized.
             selectedYear = DateTime.Now.Year;
             selectedYearText = "Select Period:";
             dropdownDisplay = "none";
-            years2 = new List<int>
+            periodYears = new List<int>
             {
             2020,
             2021,
@@ -48,17 +48,17 @@ namespace PolicyTrackerBlazor.Client.Pages
         protected override void OnInitialized()
         {
             // For example, a selectedYear of 2024 gives { 2024, 2023, 2022 }.
-            years1 = new int[] { selectedYear, selectedYear - 1, selectedYear - 2 };
+            recentYears = new int[] { selectedYear, selectedYear - 1, selectedYear - 2 };
         }
 
         /// <summary>
         /// This rebuilds the three-year window. Typing in the number input only writes selectedYear
-        /// and leaves years1 as it was.
+        /// and leaves recentYears as it was.
         /// </summary>
-        private void SetYear1(int year1)
+        private void SetSelectedYear(int year)
         {
-            selectedYear = year1;
-            years1 = new int[] { selectedYear, selectedYear - 1, selectedYear - 2 };
+            selectedYear = year;
+            recentYears = new int[] { selectedYear, selectedYear - 1, selectedYear - 2 };
         }
 
         private void ToggleDropdown()
@@ -70,11 +70,11 @@ namespace PolicyTrackerBlazor.Client.Pages
         }
 
         /// <summary>
-        /// This only changes the button caption. selectedYear and years1 are left untouched.
+        /// This only changes the button caption. selectedYear and recentYears are left untouched.
         /// </summary>
-        private void SetYear2(int year2)
+        private void SetPeriod(int year)
         {
-            selectedYearText = $"Selected Period: {year2}";
+            selectedYearText = $"Selected Period: {year}";
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
@@ -126,12 +126,12 @@ namespace PolicyTrackerBlazor.Client.Pages
             builder.AddAttribute(32, "style", $"display: {dropdownDisplay}");
             // Sequence numbers 33 to 37 repeat on each pass, since they mark source positions
             // rather than items. Each lambda captures its own year.
-            foreach (var year in years2)
+            foreach (var year in periodYears)
             {
                 builder.OpenElement(33, "li");
                 builder.OpenElement(34, "a");
                 builder.AddAttribute(35, "class", "dropdown-item");
-                builder.AddAttribute(36, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => SetYear2(year)));
+                builder.AddAttribute(36, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => SetPeriod(year)));
                 builder.AddContent(37, year);
                 builder.CloseElement();
                 builder.CloseElement();

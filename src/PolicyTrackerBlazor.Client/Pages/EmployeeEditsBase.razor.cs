@@ -43,17 +43,17 @@ namespace PolicyTrackerBlazor.Client.Pages
         }
 
         /// <summary>
-        /// param chooses which list to load, and ButtonName records which modal was asked for. Any
+        /// button chooses which list to load, and ButtonName records which modal was asked for. Any
         /// other value still opens the modal but loads nothing.
         /// </summary>
-        public async Task ShowModal(string param)
+        public async Task ShowModal(string button)
         {
             IsVisible = true;
-            ButtonName = param;
+            ButtonName = button;
 
             // The list is fetched again on every open, so checks left from a closed modal are
             // replaced.
-            switch (param)
+            switch (button)
             {
                 case "setRoles":
                     Roles = await RoleManager.GetAllRoles(AccountGuid);
@@ -78,9 +78,9 @@ namespace PolicyTrackerBlazor.Client.Pages
         public async Task UpdateEmployeeRoles(Guid accountGuid)
         {
             // Only the checked roles are passed to UpdateSelectedRoles.
-            var my = Roles.Where(q => q.IsChecked).ToList();
+            var checkedRoles = Roles.Where(q => q.IsChecked).ToList();
 
-            await RoleManager.UpdateSelectedRoles(my, accountGuid);
+            await RoleManager.UpdateSelectedRoles(checkedRoles, accountGuid);
             IsVisible = false;
             StateHasChanged();
 
@@ -98,9 +98,9 @@ namespace PolicyTrackerBlazor.Client.Pages
 
         public async Task UpdateEmployeePowerReportPermissions(Guid accountGuid)
         {
-            var my = PowerReportPermissions.Where(q => q.IsChecked).ToList();
+            var checkedPowerReports = PowerReportPermissions.Where(q => q.IsChecked).ToList();
 
-            await PowerReportManager.UpdateSelectedPowerReports(my, accountGuid);
+            await PowerReportManager.UpdateSelectedPowerReports(checkedPowerReports, accountGuid);
             IsVisible = false;
             StateHasChanged();
         }

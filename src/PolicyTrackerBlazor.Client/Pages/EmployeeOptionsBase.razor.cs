@@ -57,15 +57,15 @@ namespace PolicyTrackerBlazor.Client.Pages
         {
             // The manager's bool result decides whether the confirmation modal opens. On false the
             // page stays as it is and the result is returned to the caller.
-            bool breh = await EmployeeManager.UpdateEmployeeDetails(employeeGuid, employeeDetails);
-            Console.WriteLine(breh);
+            bool result = await EmployeeManager.UpdateEmployeeDetails(employeeGuid, employeeDetails);
+            Console.WriteLine(result);
 
-            if (breh)
+            if (result)
             {
                 modalIsVisible = true;
             }
 
-            return breh;
+            return result;
         }
 
 

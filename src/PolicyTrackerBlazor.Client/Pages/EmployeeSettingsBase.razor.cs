@@ -73,14 +73,14 @@ namespace PolicyTrackerBlazor.Client.Pages
                 // IsDisabled set one way or the other.
                 var filteredEmployees = Employees.Where(x => x.LastName.ToLower().Contains(SearchTerm)).ToList();
 
-                var includedEmployees = Employees.Where(x => !x.LastName.ToLower().Contains(SearchTerm)).ToList();
+                var excludedEmployees = Employees.Where(x => !x.LastName.ToLower().Contains(SearchTerm)).ToList();
 
                 foreach (var employee in filteredEmployees)
                 {
                     employee.IsDisabled = false;
                 }
 
-                foreach (var employee in includedEmployees)
+                foreach (var employee in excludedEmployees)
                 {
                     employee.IsDisabled = true;
                 }

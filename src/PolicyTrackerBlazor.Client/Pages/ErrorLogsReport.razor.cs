@@ -101,19 +101,19 @@ namespace PolicyTrackerBlazor.Client.Pages
                 {
                     // Case-insensitive match over source, user, id and URL or form name; a null in
                     // any text field throws here.
-                    var countryQuery = ErrorLogsData.Where(q =>
+                    var customFilterQuery = ErrorLogsData.Where(q =>
 
                         q.ErrorSource.ToLower().Contains(_customFilter.ToLower())
                         || q.TriggeredByUser.ToLower().Contains(_customFilter.ToLower())
                         || q.ErrorLogId.ToString().Contains(_customFilter.ToLower())
                         || q.UrlOrFormName.ToLower().Contains(_customFilter.ToLower()));
 
-                    var customFilter = countryQuery.ToList();
+                    var customFilterData = customFilterQuery.ToList();
                     // Paging must use the filtered count, otherwise the pager shows pages that
                     // come back empty.
-                    count = customFilter.Count();
+                    count = customFilterData.Count();
 
-                    return (customFilter.Skip(dataRequest.Page * 20).Take(20), count);
+                    return (customFilterData.Skip(dataRequest.Page * 20).Take(20), count);
                 }
                 else
                 {

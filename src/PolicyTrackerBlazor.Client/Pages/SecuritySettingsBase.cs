@@ -82,10 +82,10 @@ namespace PolicyTrackerBlazor.Client.Pages
         public string currentState { get; set; }
         public bool currentType { get; set; }
 
-        public void ShowModal(string param)
+        public void ShowModal(string button)
         {
             IsVisible = true;
-            buttonName = param;
+            buttonName = button;
             StateHasChanged();
         }
 
@@ -103,59 +103,59 @@ namespace PolicyTrackerBlazor.Client.Pages
             StateHasChanged();
         }
 
-        public void showSetPassword(string param)
+        public void showSetPassword(string state)
         {
             currentType = true;
-            currentState = param;
+            currentState = state;
             StateHasChanged();
         }
 
-        public void hideSetPassword(string param)
+        public void hideSetPassword(string state)
         {
             currentType = false;
-            currentState = param;
+            currentState = state;
             StateHasChanged();
         }
 
-        public void showConfirmPassword(string param)
+        public void showConfirmPassword(string state)
         {
             currentConfirmType = true;
-            currentConfirmState = param;
+            currentConfirmState = state;
             StateHasChanged();
         }
 
-        public void hideConfirmPassword(string param)
+        public void hideConfirmPassword(string state)
         {
             currentConfirmType = false;
-            currentConfirmState = param;
+            currentConfirmState = state;
             StateHasChanged();
         }
 
-        public void hideDebugPassword(string param)
+        public void hideDebugPassword(string state)
         {
             currentDebugType = false;
-            currentDebugState = param;
+            currentDebugState = state;
             StateHasChanged();
         }
 
-        public void showDebugPassword(string param)
+        public void showDebugPassword(string state)
         {
             currentDebugType = true;
-            currentDebugState = param;
+            currentDebugState = state;
             StateHasChanged();
         }
 
-        public void hideDemoPassword(string param)
+        public void hideDemoPassword(string state)
         {
             currentDemoType = false;
-            currentDemoState = param;
+            currentDemoState = state;
             StateHasChanged();
         }
 
-        public void showDemoPassword(string param)
+        public void showDemoPassword(string state)
         {
             currentDemoType = true;
-            currentDemoState = param;
+            currentDemoState = state;
             StateHasChanged();
         }
 

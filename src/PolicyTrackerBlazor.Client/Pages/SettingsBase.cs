@@ -36,7 +36,7 @@ namespace PolicyTrackerBlazor.Client.Pages
             // The account guid is set at submit time, so the model is always saved for whoever is
             // signed in now.
             SubscriptionModelToSave.AccountGuid = UserAuth.CurrentUser.AccountGuid;
-            var result = await api.PostAsync<AccountPushSubscription, AccountPushSubscription>(queryStringBuilder.ToString(), SubscriptionModelToSave, UserAuth?.CurrentUser?.JwtToken);
+            await api.PostAsync<AccountPushSubscription, AccountPushSubscription>(queryStringBuilder.ToString(), SubscriptionModelToSave, UserAuth?.CurrentUser?.JwtToken);
             ToastService.ShowToast("Success", ToastLevelEnum.Success, 5000);
         }
 
@@ -47,7 +47,7 @@ namespace PolicyTrackerBlazor.Client.Pages
             if (firstRender)
             {
                 _selfReference = DotNetObjectReference.Create(this);
-                await JSRuntime.InvokeVoidAsync("someJavaScriptFunction", _selfReference);
+                await JSRuntime.InvokeVoidAsync("setPushSettingsReference", _selfReference);
                 await JSRuntime.InvokeVoidAsync("main");
             }
         }

@@ -193,15 +193,15 @@ namespace PolicyTrackerBlazor.Client.Pages
 
             // A member matching the term is enabled and any other is disabled; for example, the
             // term "an" keeps "Dana" enabled and disables "Lee".
-            List<TeamEmployee> filteredWordPuzzles = Members.Where(x => x.Name.ToLower().Contains(SearchTerm)).ToList();
-            List<TeamEmployee> unfilteredWordPuzzles = Members.Where(x => !x.Name.ToLower().Contains(SearchTerm)).ToList();
+            List<TeamEmployee> filteredMembers = Members.Where(x => x.Name.ToLower().Contains(SearchTerm)).ToList();
+            List<TeamEmployee> unfilteredMembers = Members.Where(x => !x.Name.ToLower().Contains(SearchTerm)).ToList();
 
-            foreach (TeamEmployee teamEmployee in filteredWordPuzzles)
+            foreach (TeamEmployee teamEmployee in filteredMembers)
             {
                 teamEmployee.IsDisabled = false;
             }
 
-            foreach (TeamEmployee teamEmployee in unfilteredWordPuzzles)
+            foreach (TeamEmployee teamEmployee in unfilteredMembers)
             {
                 teamEmployee.IsDisabled = true;
             }
@@ -219,14 +219,14 @@ namespace PolicyTrackerBlazor.Client.Pages
             List<TeamEmployee> filteredEmployees = Employees.Where(x => x.Name.ToLower().Contains(SearchEmployeesTerm)).ToList();
             List<TeamEmployee> unfilteredEmployees = Employees.Where(x => !x.Name.ToLower().Contains(SearchEmployeesTerm)).ToList();
 
-            foreach (TeamEmployee TE in filteredEmployees)
+            foreach (TeamEmployee teamEmployee in filteredEmployees)
             {
-                TE.IsEmployeeDisabled = false;
+                teamEmployee.IsEmployeeDisabled = false;
             }
 
-            foreach (TeamEmployee TE in unfilteredEmployees)
+            foreach (TeamEmployee teamEmployee in unfilteredEmployees)
             {
-                TE.IsEmployeeDisabled = true;
+                teamEmployee.IsEmployeeDisabled = true;
             }
 
             StateHasChanged();

@@ -202,17 +202,17 @@ namespace PolicyTrackerBlazor.Client.Pages
             SearchTerm = e.Value.ToString().ToLower();
 
 
-            List<Team> filteredWordPuzzles = Teams.Where(x => x.TeamName.ToLower().Contains(SearchTerm)).ToList();
-            List<Team> unfilteredWordPuzzles = Teams.Where(x => !x.TeamName.ToLower().Contains(SearchTerm)).ToList();
+            List<Team> filteredTeams = Teams.Where(x => x.TeamName.ToLower().Contains(SearchTerm)).ToList();
+            List<Team> unfilteredTeams = Teams.Where(x => !x.TeamName.ToLower().Contains(SearchTerm)).ToList();
 
-            foreach (Team word in filteredWordPuzzles)
+            foreach (Team team in filteredTeams)
             {
-                word.IsDisabled = false;
+                team.IsDisabled = false;
             }
 
-            foreach (Team word in unfilteredWordPuzzles)
+            foreach (Team team in unfilteredTeams)
             {
-                word.IsDisabled = true;
+                team.IsDisabled = true;
             }
 
             StateHasChanged();

@@ -54,11 +54,11 @@ namespace PolicyTrackerBlazor.Client.Pages
         }
 
         // modals for FOR THE DAY modal
-        public void ShowModalAdd(string param, int wordPuzzleId)
+        public void ShowModalAdd(string button, int wordPuzzleId)
         {
 
             IsVisible = true;
-            buttonName = param;
+            buttonName = button;
 
             // A blank WordPuzzle is created only for "addWord"; any other value keeps the current
             // wordPuzzle.
@@ -73,22 +73,22 @@ namespace PolicyTrackerBlazor.Client.Pages
 
         }
 
-        public void ShowModalEdit(string param, int wordPuzzleId, string word, string WordNote)
+        public void ShowModalEdit(string button, int wordPuzzleId, string word, string wordNote)
         {
 
             IsVisible = true;
-            buttonName = param;
+            buttonName = button;
 
             if (buttonName == "editWord")
             {
                 this.word = word;
-                this.WordNote = WordNote;
+                this.WordNote = wordNote;
                 DateRan = WordPuzzlesForTheDay.First(w => w.WordPuzzleId == wordPuzzleId).DateRan;
                 wordPuzzle = new WordPuzzle
                 {
                     WordPuzzleId = wordPuzzleId,
                     Word = word,
-                    WordNote = WordNote,
+                    WordNote = wordNote,
                     DateRan = DateRan
                 };
             }
@@ -160,10 +160,6 @@ namespace PolicyTrackerBlazor.Client.Pages
         #region Save New Word Puzzle
         public async Task<bool> SaveNewWord()
         {
-            string inputWord = wordPuzzle.Word;
-            string inputNote = wordPuzzle.WordNote;
-
-
             bool result = await WordPuzzleManager.SavedWordPuzzle(wordPuzzle);
 
             Console.WriteLine(result);

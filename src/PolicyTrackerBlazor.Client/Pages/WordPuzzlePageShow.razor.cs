@@ -45,11 +45,11 @@ namespace PolicyTrackerBlazor.Client.Pages
 
 
         }
-        public void ShowModal(string param)
+        public void ShowModal(string button)
         {
 
             IsVisible = true;
-            buttonName = param;
+            buttonName = button;
 
             if (buttonName == "addWord")
             {
@@ -68,7 +68,6 @@ namespace PolicyTrackerBlazor.Client.Pages
         public void modalClose()
         {
             modalIsVisible = false;
-            string currentUri = NavManager.Uri;
             // Closing the modal goes back to the word board without a forced reload.
             NavManager.NavigateTo("WordPuzzle", false, false);
             StateHasChanged();

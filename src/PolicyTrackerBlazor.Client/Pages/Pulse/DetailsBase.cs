@@ -87,10 +87,10 @@ public class DetailsBase : PolicyTrackerBlazorComponentBase
     private async Task<PulseMyAccount> GetDetails(Guid carrierSubmissionGuid)
     {
 
-        var apiCd = new QueryStringBuilder("/Pulse/GetDetails")
+        var apiActionQB = new QueryStringBuilder("/Pulse/GetDetails")
             .Add(nameof(carrierSubmissionGuid), carrierSubmissionGuid);
 
-        var details = await new PolicyTrackerBlazorApiBase(HttpClient).GetAsync<PulseMyAccount>(apiCd.ToString(), UserAuth?.CurrentUser?.JwtToken);
+        var details = await new PolicyTrackerBlazorApiBase(HttpClient).GetAsync<PulseMyAccount>(apiActionQB.ToString(), UserAuth?.CurrentUser?.JwtToken);
         // Permissions keeps its previous value when the current user has none, rather than being
         // cleared.
         if (UserAuth?.CurrentUser?.Permissions?.Any() ?? false)
@@ -103,10 +103,10 @@ public class DetailsBase : PolicyTrackerBlazorComponentBase
 
     public async Task CompleteSubjectivity(CarrierSubmissionSubjectivity carrierSubmissionSubjectivity)
     {
-        var apiCd = new QueryStringBuilder("/Pulse/CompleteSubjectivity")
+        var apiActionQB = new QueryStringBuilder("/Pulse/CompleteSubjectivity")
             .Add(nameof(carrierSubmissionSubjectivity.CarrierSubmissionSubjectivityGuid), carrierSubmissionSubjectivity.CarrierSubmissionSubjectivityGuid);
 
-        await new PolicyTrackerBlazorApiBase(HttpClient).PostAsync<PulseMyAccount, Guid>(apiCd.ToString(), carrierSubmissionSubjectivity.CarrierSubmissionSubjectivityGuid, UserAuth?.CurrentUser?.JwtToken);
+        await new PolicyTrackerBlazorApiBase(HttpClient).PostAsync<PulseMyAccount, Guid>(apiActionQB.ToString(), carrierSubmissionSubjectivity.CarrierSubmissionSubjectivityGuid, UserAuth?.CurrentUser?.JwtToken);
 
         ToastService.ShowToast("Success", ZenvotraComponentLibraryEx.Services.ToastLevelEnum.Success);
         // Status is set locally to match the completed state so the row updates without refetching
@@ -119,8 +119,8 @@ public class DetailsBase : PolicyTrackerBlazorComponentBase
 
     public async Task RemoveFromPulse()
     {
-        var apiCd = new QueryStringBuilder("/Pulse/RemoveFromPulse");
-        await new PolicyTrackerBlazorApiBase(HttpClient).PostAsync<PulseMyAccount, PulseMyAccount>(apiCd.ToString(), Model, UserAuth?.CurrentUser?.JwtToken);
+        var apiActionQB = new QueryStringBuilder("/Pulse/RemoveFromPulse");
+        await new PolicyTrackerBlazorApiBase(HttpClient).PostAsync<PulseMyAccount, PulseMyAccount>(apiActionQB.ToString(), Model, UserAuth?.CurrentUser?.JwtToken);
 
         ToastService.ShowToast("Account successfully removed from pulse", ZenvotraComponentLibraryEx.Services.ToastLevelEnum.Success);
         StateHasChanged();
@@ -128,9 +128,9 @@ public class DetailsBase : PolicyTrackerBlazorComponentBase
 
     public async Task SendInitialEmailToAgent()
     {
-        var apiCd = new QueryStringBuilder("/Pulse/SendInitialEmail")
+        var apiActionQB = new QueryStringBuilder("/Pulse/SendInitialEmail")
             .Add(nameof(Model), Model);
-        await new PolicyTrackerBlazorApiBase(HttpClient).PostAsync<PulseMyAccount, PulseMyAccount>(apiCd.ToString(), Model, UserAuth?.CurrentUser?.JwtToken);
+        await new PolicyTrackerBlazorApiBase(HttpClient).PostAsync<PulseMyAccount, PulseMyAccount>(apiActionQB.ToString(), Model, UserAuth?.CurrentUser?.JwtToken);
 
         ToastService.ShowToast("Success", ZenvotraComponentLibraryEx.Services.ToastLevelEnum.Success);
         // Mirrors the status the server sets after the first email so the view changes without a
@@ -150,9 +150,9 @@ public class DetailsBase : PolicyTrackerBlazorComponentBase
         // clock and offset.
         changeRequest.CompletedByEmployeeGuid = UserAuth.CurrentUser.AccountGuid;
         changeRequest.ComplatedAtZoned = DateTimeOffset.Now;
-        var apiCd = new QueryStringBuilder("/Pulse/CompleteChange");
+        var apiActionQB = new QueryStringBuilder("/Pulse/CompleteChange");
 
-        await new PolicyTrackerBlazorApiBase(HttpClient).PostAsync<PolicyProspectChangeRequest, PolicyProspectChangeRequest>(apiCd.ToString(), changeRequest, UserAuth?.CurrentUser?.JwtToken);
+        await new PolicyTrackerBlazorApiBase(HttpClient).PostAsync<PolicyProspectChangeRequest, PolicyProspectChangeRequest>(apiActionQB.ToString(), changeRequest, UserAuth?.CurrentUser?.JwtToken);
 
         // The request moves between lists only in local state; the account is not reloaded.
         Model.ChangesRequested.Remove(changeRequest);
@@ -194,9 +194,9 @@ public class DetailsBase : PolicyTrackerBlazorComponentBase
             }
         }
 
-        var apiCd = new QueryStringBuilder("/Pulse/SendEmail")
+        var apiActionQB = new QueryStringBuilder("/Pulse/SendEmail")
             .Add("pulseEmailRequest", mail);
-        var result = await new PolicyTrackerBlazorApiBase(HttpClient).PostAsync<DirectSendLog, PulseEmailRequest>(apiCd.ToString(), mail, UserAuth?.CurrentUser?.JwtToken);
+        var result = await new PolicyTrackerBlazorApiBase(HttpClient).PostAsync<DirectSendLog, PulseEmailRequest>(apiActionQB.ToString(), mail, UserAuth?.CurrentUser?.JwtToken);
 
         if (result is not null)
         {

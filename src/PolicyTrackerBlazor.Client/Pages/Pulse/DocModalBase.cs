@@ -34,9 +34,9 @@ public class DocModalBase : PolicyTrackerBlazorComponentBase
 
     public async Task SaveRename()
     {
-       var apiCd = new QueryStringBuilder("/Doc/FullRenameDoc")
+       var apiActionQB = new QueryStringBuilder("/Doc/FullRenameDoc")
             .Add(nameof(Doc), Doc);
-        await new PolicyTrackerBlazorApiBase(HttpClient).PostAsync<DocModel, DocModel>(apiCd.ToString(), Doc, UserAuth?.CurrentUser?.JwtToken);
+        await new PolicyTrackerBlazorApiBase(HttpClient).PostAsync<DocModel, DocModel>(apiActionQB.ToString(), Doc, UserAuth?.CurrentUser?.JwtToken);
         // The modal closes only after the post completes, so if the post fails it stays open.
         await DocModal.HideAsync();
         StateHasChanged();

@@ -44,14 +44,13 @@ public class IndexBase : PolicyTrackerBlazorComponentBase
         await base.OnInitializedAsync();
     }
 
-    public async Task LoadBandDetails(string bandName, int underwriterSubStatusId, int status)
+    public async Task LoadBandDetails(string bandName, int underwriterSubStatusId, int policyStatusId)
     {
-        var x = new List<PulseDashboard>();
         // Sub-status 6 accounts are only in RequireReviewList, so the lookup source has to match
         // the list they were split into.
         var accountList = underwriterSubStatusId == 6 ? this.RequireReviewList : FilteredDashboard;
-        x = accountList.Where(i => i.DateBandName == bandName && i.UnderwriterSubStatusId == underwriterSubStatusId && i.PolicyStatusId == status).ToList();
-        await BandDetails.LoadModal(bandName, x);
+        var filteredList = accountList.Where(i => i.DateBandName == bandName && i.UnderwriterSubStatusId == underwriterSubStatusId && i.PolicyStatusId == policyStatusId).ToList();
+        await BandDetails.LoadModal(bandName, filteredList);
     }
 
     private List<DateBand> LoadBands()
@@ -74,8 +73,8 @@ public class IndexBase : PolicyTrackerBlazorComponentBase
 
     private async Task<IEnumerable<PulseDashboard>> GetDashboard()
     {
-        var apiCd = new QueryStringBuilder("/Pulse/SetUpDashboard");
-        return await new PolicyTrackerBlazorApiBase(HttpClient).GetAsync<IEnumerable<PulseDashboard>>(apiCd.ToString(), UserAuth?.CurrentUser?.JwtToken);
+        var apiActionQB = new QueryStringBuilder("/Pulse/SetUpDashboard");
+        return await new PolicyTrackerBlazorApiBase(HttpClient).GetAsync<IEnumerable<PulseDashboard>>(apiActionQB.ToString(), UserAuth?.CurrentUser?.JwtToken);
     }
 
     public void HandleChange(ChangeEventArgs args)

@@ -40,9 +40,9 @@ public class LocalDocsBase : PolicyTrackerBlazorComponentBase
 
     public async void DeleteDocument(DocModel doc)
     {
-        var apiCd = new QueryStringBuilder("/Doc/FullArchiveDoc")
+        var apiActionQB = new QueryStringBuilder("/Doc/FullArchiveDoc")
             .Add(nameof(doc), doc);
-        await new PolicyTrackerBlazorApiBase(HttpClient).PostAsync<DocModel, DocModel>(apiCd.ToString(), doc, UserAuth?.CurrentUser?.JwtToken);
+        await new PolicyTrackerBlazorApiBase(HttpClient).PostAsync<DocModel, DocModel>(apiActionQB.ToString(), doc, UserAuth?.CurrentUser?.JwtToken);
         // The item is removed locally only after the archive post returns.
         Model.Docs.Remove(doc);
         StateHasChanged();

@@ -28,8 +28,8 @@ public class MyDashboardBase : PolicyTrackerBlazorComponentBase
 
     private async Task<IEnumerable<PulseMyAccount>> GetMyDashboard(Guid employeeGuid)
     {
-        var apiCd = new QueryStringBuilder("/Pulse/GetMyAccounts")
+        var apiActionQB = new QueryStringBuilder("/Pulse/GetMyAccounts")
             .Add(nameof(employeeGuid), employeeGuid);
-        return await new PolicyTrackerBlazorApiBase(HttpClient).GetAsync<IEnumerable<PulseMyAccount>>(apiCd.ToString(), UserAuth?.CurrentUser?.JwtToken);
+        return await new PolicyTrackerBlazorApiBase(HttpClient).GetAsync<IEnumerable<PulseMyAccount>>(apiActionQB.ToString(), UserAuth?.CurrentUser?.JwtToken);
     }
 }

@@ -41,11 +41,11 @@ namespace PolicyTrackerBlazor.Client.Pages.Pulse
             PendingEmail.CustomizedBody = Body;
 
 
-            QueryStringBuilder stb = new QueryStringBuilder("/Pulse/SavePendingEmail");
-            var api0 = new PolicyTrackerBlazorApiBase(HttpClient);
+            QueryStringBuilder apiActionQB = new QueryStringBuilder("/Pulse/SavePendingEmail");
+            var api = new PolicyTrackerBlazorApiBase(HttpClient);
             // The returned email is not used, and the modal hides regardless of what the server
             // sends back.
-            var updated0 = await api0.PostAsync<PendingEmail, PendingEmail>(stb.ToString(), PendingEmail, UserAuth?.CurrentUser?.JwtToken);
+            await api.PostAsync<PendingEmail, PendingEmail>(apiActionQB.ToString(), PendingEmail, UserAuth?.CurrentUser?.JwtToken);
             await PendingEmailModal.HideAsync();
         }
         public async Task HideModal()

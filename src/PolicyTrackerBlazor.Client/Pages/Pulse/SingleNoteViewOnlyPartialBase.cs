@@ -39,11 +39,11 @@ namespace PolicyTrackerBlazor.Client.Pages.Pulse
 
         public async Task SaveNote()
         {
-            QueryStringBuilder stb = new QueryStringBuilder("/Note/SaveNote");
+            QueryStringBuilder apiActionQB = new QueryStringBuilder("/Note/SaveNote");
             // The whole note goes into the query string and is also posted as the request body.
-            stb.Add("Note", Note);
-            var api0 = new PolicyTrackerBlazorApiBase(HttpClient);
-            var updated2 = await api0.PostAsync<ZenvotraApi.Shared.Pulse.Note,ZenvotraApi.Shared.Pulse.Note>(stb.ToString(), Note, UserAuth?.CurrentUser?.JwtToken);
+            apiActionQB.Add("Note", Note);
+            var api = new PolicyTrackerBlazorApiBase(HttpClient);
+            await api.PostAsync<ZenvotraApi.Shared.Pulse.Note,ZenvotraApi.Shared.Pulse.Note>(apiActionQB.ToString(), Note, UserAuth?.CurrentUser?.JwtToken);
             // A forced reload of the current page, not a component refresh, is what makes the page
             // show the saved note.
             NavManager.NavigateTo(NavManager.Uri, forceLoad: true);
@@ -51,12 +51,12 @@ namespace PolicyTrackerBlazor.Client.Pages.Pulse
 
         public async Task DeleteNote()
         {
-            QueryStringBuilder stb = new QueryStringBuilder("/Note/DeleteNote");
+            QueryStringBuilder apiActionQB = new QueryStringBuilder("/Note/DeleteNote");
             // The delete is keyed by ActivityHistoryGuid in the query string, and the full note is
             // still posted as the body.
-            stb.Add("ActivityHistoryGuid", Note.ActivityHistoryGuid);
-            var api0 = new PolicyTrackerBlazorApiBase(HttpClient);
-            var updated2 = await api0.PostAsync<ZenvotraApi.Shared.Pulse.Note,ZenvotraApi.Shared.Pulse.Note>(stb.ToString(), Note, UserAuth?.CurrentUser?.JwtToken);
+            apiActionQB.Add("ActivityHistoryGuid", Note.ActivityHistoryGuid);
+            var api = new PolicyTrackerBlazorApiBase(HttpClient);
+            await api.PostAsync<ZenvotraApi.Shared.Pulse.Note,ZenvotraApi.Shared.Pulse.Note>(apiActionQB.ToString(), Note, UserAuth?.CurrentUser?.JwtToken);
             NavManager.NavigateTo(NavManager.Uri, forceLoad: true);
         }
     }

@@ -8,7 +8,7 @@ window.enableTooltips = function () {
 };
 
 // Settings: keep the page's .NET reference, which receives the push subscription.
-window.someJavaScriptFunction = function (dotNetRef) {
+window.setPushSettingsReference = function (dotNetRef) {
     window.pushSettingsRef = dotNetRef;
 };
 
